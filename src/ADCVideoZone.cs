@@ -1,6 +1,4 @@
 using UnityEngine;
-using SgLib;
-using Helpshift;
 
 #if UNITY_IPHONE
 #endif

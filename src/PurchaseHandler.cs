@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SgLib;
 using OnePF;
 
 public class PurchaseHandler : MonoBehaviour

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum GameType
+{
+	None,
+	Classic,
+	Rush,
+	Multiplayer,
+	Start = None
+}
