@@ -8,7 +8,7 @@ namespace OnePF
 	{
 		private const string ExamplePrice = "$0.99";
 
-		public static readonly HashSet<string> paid = new HashSet<string>();
+		public static HashSet<string> paid = new HashSet<string>();
 
 		public static void mapSku(string sku, string storeName, string storeSku)
 		{

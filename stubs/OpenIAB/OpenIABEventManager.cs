@@ -28,7 +28,7 @@ namespace OnePF
 		}
 
 		private static OpenIABEventManager instance;
-		private static readonly List<Answer> pending = new List<Answer>();
+		private static List<Answer> pending = new List<Answer>();
 
 		private static void Queue(Action send)
 		{
