@@ -230,6 +230,11 @@ public class StoreCamera : MonoBehaviour
 		{
 	 		StartCoroutine("GoBack");
 		}		
+
+		if(GUI.Button(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY - buttonSize/4, buttonSize, buttonSize), string.Empty, "RestoreButton"))
+		{
+			StartCoroutine("RestorePurchases");
+		}
 		
 		// boxCount is rebuilt every OnGUI pass so the scroll height matches the items shown. Items
 		// already owned or fully unlocked are left out.
