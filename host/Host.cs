@@ -10,6 +10,11 @@ using UnityEngine;
 public static class Host
 {
 	private static List<GUIControl> listedButtons = new List<GUIControl>();
+	private static Dictionary<string, int> Arguments = new Dictionary<string, int> { { "tap", 2 }, { "press", 1 }, { "drag", 4 }, { "key", 1 }, { "wait", 1 } };
+	private static Dictionary<string, string> Usage = new Dictionary<string, string>
+	{
+		{ "tap", "tap X Y" }, { "press", "press N" }, { "drag", "drag X1 Y1 X2 Y2 [FRAMES]" }, { "key", "key Escape" }, { "wait", "wait SECONDS" }
+	};
 
 	public static int Main(string[] args)
 	{
@@ -33,7 +38,13 @@ public static class Host
 		string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return;
-		float[] n = words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+		float[] n = words.Skip(1).Select(w => { float f; return float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : float.NaN; }).ToArray();
+		int needed;
+		if (Arguments.TryGetValue(words[0], out needed) && (n.Length < needed || (words[0] != "key" && n.Take(needed).Any(float.IsNaN))))
+		{
+			Console.WriteLine("usage: " + Usage[words[0]]);
+			return;
+		}
 		switch (words[0])
 		{
 			case "tap":
@@ -52,10 +63,15 @@ public static class Host
 				Drag(n[0], n[1], n[2], n[3], n.Length > 4 ? (int)n[4] : 10);
 				break;
 			case "key":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+				KeyCode key;
+				if (!Enum.TryParse(words[1], out key))
+				{
+					Console.WriteLine("usage: " + Usage["key"]);
+					break;
+				}
 				Engine.Frame(new Touch[0], new[] { key }, new KeyCode[0]);
 				Engine.Frame(new Touch[0], new KeyCode[0], new[] { key });
-				Frames(1);
+				Frames(6);
 				break;
 			case "wait":
 				Frames((int)Math.Round(n[0] / Engine.FrameTime));
@@ -81,8 +97,9 @@ public static class Host
 			Engine.Frame(new Touch[0], new KeyCode[0], new KeyCode[0]);
 	}
 
-	// One finger: down at the first point, moved over the given frames, lifted at the last point.
-	// Points are screen pixels from the top-left, as OnGUI rects are.
+	// One finger: down at the first point, moved over the given frames, lifted at the last point,
+	// then a few frames for what it started (a click's sound is a tenth of a second). Points are
+	// screen pixels from the top-left, as OnGUI rects are.
 	public static void Drag(float x1, float y1, float x2, float y2, int frames)
 	{
 		Vector2 from = new Vector2(x1, Screen.height - y1);
@@ -96,7 +113,7 @@ public static class Host
 			last = p;
 		}
 		Touch(to, to - last, TouchPhase.Ended);
-		Frames(1);
+		Frames(6);
 	}
 
 	private static void Touch(Vector2 position, Vector2 delta, TouchPhase phase)

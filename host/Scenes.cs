@@ -1,6 +1,6 @@
 // The scenes, built in code as Unity's scene files would hold them: only the objects and fields
 // that their scripts use. Art and sounds are not shipped, so sprites and textures are blank
-// placeholders named after what they show, and sounds have no clip.
+// placeholders named after what they show, and each sound is a silent clip of a tenth of a second.
 using UnityEngine;
 
 public static class Scenes
@@ -48,6 +48,7 @@ public static class Scenes
 	{
 		AudioSource source = go.AddComponent<AudioSource>();
 		source.loop = loop;
+		source.clip = new AudioClip { name = "sound", length = 0.1f };
 		return source;
 	}
 
