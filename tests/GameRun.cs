@@ -14,13 +14,15 @@ using Xunit;
 public class GameRun
 {
 	private static List<Tuple<FieldInfo, object>> initial;
+	// One folder for the save folders of a test run; the next run clears it.
+	private static string SaveFolders = Path.Combine(Path.GetTempPath(), "game-tests");
 	public StringWriter Output = new StringWriter();
 	public string DataDir;
 
 	public GameRun(string firstScene = "Bootstrap", string dataDir = null)
 	{
 		Restart();
-		DataDir = dataDir ?? Directory.CreateTempSubdirectory("game-test").FullName;
+		DataDir = dataDir ?? Directory.CreateDirectory(Path.Combine(SaveFolders, Guid.NewGuid().ToString("N"))).FullName;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Console.SetOut(Output);
 		Host.Start(firstScene);
@@ -32,6 +34,8 @@ public class GameRun
 	{
 		if (initial == null)
 		{
+			if (Directory.Exists(SaveFolders))
+				Directory.Delete(SaveFolders, true);
 			initial = typeof(GameData).Assembly.GetTypes()
 				.Where(t => !t.IsGenericTypeDefinition && t.GetCustomAttribute<CompilerGeneratedAttribute>() == null)
 				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
