@@ -606,6 +606,7 @@ public class PlayerEgg : MonoBehaviour
 
 		Color c = new Color(1, 1, 1, 1);
 		egg.GetComponent<SpriteRenderer>().color = c;
+		revived = true;
 		
 		//for online
 		if(multiplayer)
