@@ -40,25 +40,10 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void SignedInScoresAndAchievementsReachPlayGames()
-	{
-		GameRun game = new GameRun();
-		Assert.Contains("login successful", game.Output.ToString());
-		game.Run("wait 1");
-		GameData.Instance.gameType = GameType.Classic;
-		GameData.Instance.UpdateScore(30);
-		Assert.Equal(30, GameData.Instance.scoreSaved);
-		SocialHandler.UnlockAchievement(Achievements.SoftBoiled);
-		SocialHandler.ShowLeaderboards();
-		SocialHandler.ShowAchievements();
-		Assert.Contains(LeaderBoards.Classic + " = 30", game.Output.ToString());
-		Assert.Contains(Achievements.SoftBoiled, game.Output.ToString());
-	}
-
-	[Fact]
 	public void SignInCatchesUpAndSignedOutReportsNothing()
 	{
 		GameRun game = new GameRun();
+		Assert.Contains("login successful", game.Output.ToString());
 		game.Run("wait 1");
 		GameData data = GameData.Instance;
 		data.topScore = 60;
