@@ -96,7 +96,8 @@ namespace UnityEngine
 			Engine.Register(this);
 		}
 
-		internal GameObject(string name, bool register)
+		// A clone: Instantiate gives it its transform and adds it to the scene.
+		internal GameObject(string name, bool clone)
 		{
 			this.name = name;
 		}

@@ -189,11 +189,5 @@ namespace UnityEngine
 		{
 			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
 		}
-
-		// Forgets what was read, so the next access reads the file again, as a restarted game would.
-		public static void Reload()
-		{
-			values = null;
-		}
 	}
 }
