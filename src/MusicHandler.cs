@@ -25,12 +25,7 @@ public class MusicHandler : MonoBehaviour
 
 	public static void StartMusic()
 	{
-		if(!GameData.Instance.musicOn)
-			return;
-
-		if(!instance.mainMusic.isPlaying)
-			instance.mainMusic.Play();
-		play = true;
+		Play(instance.mainMusic, null);
 	}
 
 	public static void StopMusic()
@@ -42,23 +37,24 @@ public class MusicHandler : MonoBehaviour
 
 	public static void PlayMainMusic()
 	{
-		if(!GameData.Instance.musicOn)
-			return;
-
-		instance.customizeMusic.Stop();
-		if(!instance.mainMusic.isPlaying)
-			instance.mainMusic.Play();
-		play = true;
+		Play(instance.mainMusic, instance.customizeMusic);
 	}
 
 	public static void PlayCustomizeMusic()
 	{
+		Play(instance.customizeMusic, instance.mainMusic);
+	}
+
+	// Stops the other track, if given, and starts this one unless it is already playing.
+	private static void Play(AudioSource track, AudioSource other)
+	{
 		if(!GameData.Instance.musicOn)
 			return;
 
-		instance.mainMusic.Stop();
-		if(!instance.customizeMusic.isPlaying)
-			instance.customizeMusic.Play();
+		if(other != null)
+			other.Stop();
+		if(!track.isPlaying)
+			track.Play();
 		play = true;
 	}
 }
