@@ -142,6 +142,9 @@ public class GameData
 		modeSettings[GameMode.LastEggStanding] = PlayerPrefs.GetInt("modeSettings" + (int)GameMode.LastEggStanding, 5);
 		modeSettings[GameMode.EggBomber] = PlayerPrefs.GetInt("modeSettings" + (int)GameMode.EggBomber, 5);
 		modeSettings[GameMode.FriendlyEggGrab] = PlayerPrefs.GetInt("modeSettings" + (int)GameMode.FriendlyEggGrab, 5);
+		// The match starts in a score mode, so all its saved rounds are played.
+		mpGame.roundsTotal = modeSettings[mpGame.gameMode];
+		mpGame.roundsToWin = mpGame.roundsTotal;
 
 		// The video limit is per day.
 		if(PlayerPrefs.GetString("videoDay", "") == System.DateTime.Now.ToString("yyyy-MM-dd"))

@@ -72,9 +72,6 @@ public class MultiplayerTests
 		MpGame mp = GameData.Instance.mpGame;
 		Assert.Equal(1, mp.roundsTotal);
 		Assert.Equal(1, mp.roundsToWin);
-		Press(game, "RulesButton");
-		Assert.Equal(2, mp.roundsTotal);
-		Assert.Equal(2, mp.roundsToWin);
 		Press(game, "label (", 0);
 		Assert.Equal(GameMode.LastEggStanding, mp.gameMode);
 		Assert.Equal(5, mp.roundsTotal);
@@ -96,10 +93,21 @@ public class MultiplayerTests
 		Assert.Contains("label \"-SET RULES-\"", shown);
 		Assert.Equal(GameMode.LastEggStanding, GameData.Instance.mpGame.gameMode);
 
-		new GameRun(dataDir: game.DataDir);
-		Assert.Equal(2, GameData.Instance.modeSettings[GameMode.TopScore]);
+		game = new GameRun(dataDir: game.DataDir);
+		Assert.Equal(1, GameData.Instance.modeSettings[GameMode.TopScore]);
 		Assert.Equal(3, GameData.Instance.modeSettings[GameMode.LastEggStanding]);
 		Assert.Equal(5, GameData.Instance.modeSettings[GameMode.EggBomber]);
+		// After the restart the match plays TopScore's saved single round: both eggs dying at once
+		// ends round 1 on the game-over screen.
+		game.Run("wait 1", "screen", "press 4", "wait 0.2", "tap 768 1024");
+		StartRound(game);
+		game.Run("wait 1.1");
+		Enemies()[0].transform.position = Egg(0).transform.position;
+		Enemies()[1].transform.position = Egg(1).transform.position;
+		shown = game.Run("wait 1.5", "screen");
+		Assert.Contains("-PLAY AGAIN-", shown);
+		Assert.Contains("-BACK-", shown);
+		Assert.DoesNotContain("ROUND 1 END!", shown);
 	}
 
 	[Fact]
