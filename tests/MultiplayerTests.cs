@@ -8,9 +8,9 @@ using Xunit;
 public class MultiplayerTests
 {
 	// Main menu, MULTIPLAYER, then a tap in the dead zone between the halves closes the instructions.
-	private static GameRun OpenMultiplayer()
+	private static GameRun OpenMultiplayer(string dataDir = null)
 	{
-		GameRun game = new GameRun();
+		GameRun game = new GameRun(dataDir: dataDir);
 		game.Run("wait 1", "screen", "press 4", "wait 0.2", "tap 768 1024");
 		return game;
 	}
@@ -93,13 +93,12 @@ public class MultiplayerTests
 		Assert.Contains("label \"-SET RULES-\"", shown);
 		Assert.Equal(GameMode.LastEggStanding, GameData.Instance.mpGame.gameMode);
 
-		game = new GameRun(dataDir: game.DataDir);
+		game = OpenMultiplayer(game.DataDir);
 		Assert.Equal(1, GameData.Instance.modeSettings[GameMode.TopScore]);
 		Assert.Equal(3, GameData.Instance.modeSettings[GameMode.LastEggStanding]);
 		Assert.Equal(5, GameData.Instance.modeSettings[GameMode.EggBomber]);
 		// After the restart the match plays TopScore's saved single round: both eggs dying at once
 		// ends round 1 on the game-over screen.
-		game.Run("wait 1", "screen", "press 4", "wait 0.2", "tap 768 1024");
 		StartRound(game);
 		game.Run("wait 1.1");
 		Enemies()[0].transform.position = Egg(0).transform.position;
