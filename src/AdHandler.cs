@@ -263,7 +263,7 @@ public class AdHandler : MonoBehaviour
 			// int cast drops any fraction.
 			char[] delimitHere2 = { '|' };
 			string[] amountArray = ev.Split (delimitHere2);
-			double amount = double.Parse (amountArray [1]);
+			double amount = double.Parse (amountArray [1], System.Globalization.CultureInfo.InvariantCulture);
 			GameData.Instance.spendingPoints += (int)amount;
 			// Points are capped at 9999, so 9990 plus 25 saves as 9999 while adReward still
 			// reports 25.

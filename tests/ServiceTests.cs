@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,21 @@ public class ServiceTests
 		Assert.Contains("a video could not be loaded", shown);
 		Assert.True(GameData.Instance.adError);
 		Assert.Equal(0, GameData.Instance.spendingPoints);
+
+		// A reward that the network does send is read the same on a device with comma decimals.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			typeof(AdHandler).GetMethod("onAppLovinEventReceived", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(game.Find<AdHandler>(), new object[] { "REWARDAPPROVEDINFO|25.0" });
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(25, GameData.Instance.spendingPoints);
+		Assert.Equal(25, GameData.Instance.adReward);
 	}
 
 	[Fact]
