@@ -26,8 +26,8 @@ public class Bomb : MonoBehaviour
 		Vector2 pos = (Vector2)transform.position;
 
 		// Determine randomly where to start
-		pos.x = ((SingleRandom.Instance.Next (1036) + 250) / 100) - 7.68f;
-		pos.y = ((SingleRandom.Instance.Next (1548) + 250) / 100) - 10.24f;
+		pos.x = ((SingleRandom.Instance.Next (1036) + 250) / 100f) - 7.68f;
+		pos.y = ((SingleRandom.Instance.Next (1548) + 250) / 100f) - 10.24f;
 
 		// Clamp for Screen
 		pos.x = Mathf.Clamp (pos.x, -4.5f, 4.5f);

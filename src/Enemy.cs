@@ -67,10 +67,8 @@ public class Enemy : MonoBehaviour {
 
 	private void GetStartingPosition () {
 		Vector2 startPosition = transform.position;
-		// Next returns an int, so the division by 100 is integer division. For example, 500 gives
-		// 750/100 = 7, and 7 - 7.68 gives -0.68.
-		startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100 - 7.68f;
-		startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100 - 10.24f;
+		startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100f - 7.68f;
+		startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100f - 10.24f;
 		// Limits x to ±4.5 and y to -7.5..6.5.
 		startPosition.x = Mathf.Clamp(startPosition.x, -7.68f + 3.18f, 7.68f - 3.18f);
 		startPosition.y = Mathf.Clamp(startPosition.y, -10.24f + 2.74f, 10.24f - 3.74f);
@@ -127,8 +125,8 @@ public class Enemy : MonoBehaviour {
 		speed = (SingleRandom.Instance.Next(10) + 5) * GameData.Instance.enemySpeedFactor;
 		Vector2 startPosition = transform.position;
 		do {
-			startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100 - 7.68f;
-			startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100 - 10.24f;
+			startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100f - 7.68f;
+			startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100f - 10.24f;
 		} while ((Vector2.Distance(startPosition, new Vector2(0, 0))) < 3);
 		rigidbody2D.AddForce(startPosition * speed);
 

@@ -17,8 +17,8 @@ public class Nest : MonoBehaviour
 		// Same spots as Bomb, at least 3 units from avoidPos and from where the nest was.
 		do
 		{
-			pos.x = ((SingleRandom.Instance.Next(1036) + 250) / 100) - 7.68f;
-			pos.y = ((SingleRandom.Instance.Next(1548) + 250) / 100) - 10.24f;
+			pos.x = ((SingleRandom.Instance.Next(1036) + 250) / 100f) - 7.68f;
+			pos.y = ((SingleRandom.Instance.Next(1548) + 250) / 100f) - 10.24f;
 
 			pos.x = Mathf.Clamp(pos.x, -4.5f, 4.5f);
 			pos.y = Mathf.Clamp(pos.y, -7.5f, 6.5f);

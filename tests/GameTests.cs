@@ -120,12 +120,20 @@ public class GameTests
 		Assert.True(game.Find<GameCamera>().record.activeSelf);
 	}
 
+	// A spot drawn in hundredths of a unit: off the whole-unit steps in x or y, where not clamped.
+	private static bool Drawn(Vector3 p)
+	{
+		float fx = (p.x + 7.68f) % 1, fy = (p.y + 10.24f) % 1;
+		return (System.Math.Abs(p.x) < 4.49f && fx > 0.005f && fx < 0.995f) || (p.y > -7.49f && p.y < 6.49f && fy > 0.005f && fy < 0.995f);
+	}
+
 	[Fact]
 	public void NestGrabsSpawnTwoEnemiesAFriendEveryFifthAndABombEveryTenth()
 	{
 		GameRun game = OpenGame();
 		PlayerEgg egg = game.Find<PlayerEgg>();
 		Grab(game);
+		Vector3 nestAt = game.Find<GameCamera>().nest.transform.position;
 		Assert.Equal(GameType.Classic, GameData.Instance.gameType);
 		Assert.False(game.Find<GameCamera>().nest2.collider2D.enabled);
 		Assert.True(Vector2.Distance(game.Find<GameCamera>().nest.transform.position, egg.transform.position) >= 3);
@@ -150,6 +158,13 @@ public class GameTests
 		Assert.Equal(2, Count("Friend"));
 		Assert.Equal(11, GameData.Instance.nestsGrabbed);
 		Assert.Equal(4, egg.score);
+
+		// Nests and bombs land anywhere on the field, not on a grid of whole units.
+		Assert.True(Drawn(nestAt) || Drawn(game.Find<GameCamera>().nest.transform.position));
+		for (int i = 0; i < 4; i++)
+			Object.Instantiate(egg.bombPrefab);
+		game.Run("wait 0.04");
+		Assert.Contains(Object.FindObjectsOfType(typeof(Bomb)), b => Drawn(((Bomb)b).transform.position));
 	}
 
 	[Fact]
