@@ -136,7 +136,7 @@ public class GameData
 		firstRun = PlayerPrefs.GetInt("firstRun", 1) == 1;
 		mpInstructions = PlayerPrefs.GetInt("mpInstructions", 1) == 1;
 
-		// SuddenDeath is TopScore, so these are all the modes of the rules panel.
+		// These are all the modes of the rules panel.
 		modeSettings = new Dictionary<GameMode, int>();
 		modeSettings[GameMode.TopScore] = PlayerPrefs.GetInt("modeSettings" + (int)GameMode.TopScore, 5);
 		modeSettings[GameMode.LastEggStanding] = PlayerPrefs.GetInt("modeSettings" + (int)GameMode.LastEggStanding, 5);

@@ -629,7 +629,7 @@ public static class MultiplayerUI
         ShadowAndOutline.DrawOutline(new Rect(Screen.width / 2 - rulesWidth / 2, Screen.height / 2 - rulesHeight / 2, rulesWidth, fontSize * 2), "<size=" + fontSize * 0.85 + ">RULES</size>", GUI.skin.label, Color.black, Color.white, fontSize / 8, false, false);
 
         int o = Screen.height / 2 - rulesHeight / 2 + ruleButtonOffsetY;
-        DrawRuleBox(o, GameMode.SuddenDeath, camera);
+        DrawRuleBox(o, GameMode.TopScore, camera);
         o += ruleButtonDistance;
         DrawRuleBox(o, GameMode.LastEggStanding, camera);
         o += ruleButtonDistance;

@@ -349,8 +349,7 @@ public class PlayerEgg : MonoBehaviour
 		
 		if(col.gameObject.name == "Nest" || col.gameObject.name == "Nest2")
 		{
-			// An angel egg cannot take nests.
-			if(!nest.locked && !angel)
+			if(!nest.locked)
 			{
 				if(opponent != null) nest.avoidPos = opponent.transform.position;
 				nest.RandomizeLocation();

@@ -221,6 +221,16 @@ public class MultiplayerTests
 		Assert.False(egg2.dead);
 		Assert.False(GameData.Instance.gameOver);
 		Assert.Equal(0.5f, egg2.egg.GetComponent<SpriteRenderer>().color.a);
+		// Back as an angel it still moves the nest on and brings enemies, but scores nothing.
+		Nest nest = game.Find<MultiplayerCamera>().nest;
+		nest.transform.position = egg2.transform.position;
+		game.Run("wait 0.1");
+		Assert.True(Vector2.Distance(nest.transform.position, egg2.transform.position) >= 3);
+		Assert.True(Enemies().Length > 1);
+		Assert.Equal(0, egg2.score);
+		foreach (Enemy e in Enemies().Where(e => e != enemy))
+			UnityEngine.Object.Destroy(e.gameObject);
+		nest.transform.position = new Vector2(4.5f, -7.5f);
 		enemy.transform.position = new Vector2(-4, 0);
 		game.Run("wait 0.1");
 		enemy.transform.position = egg2.transform.position;
