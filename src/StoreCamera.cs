@@ -108,9 +108,7 @@ public class StoreCamera : MonoBehaviour
 	
 	private void Update()
 	{
-		// GetKey stays true while the key is held, so this can start GoBack on several frames in a
-		// row.
-		if(Input.GetKey(KeyCode.Escape))
+		if(Input.GetKeyUp(KeyCode.Escape))
 		{
 			StartCoroutine("GoBack");
 			return;
@@ -141,7 +139,6 @@ public class StoreCamera : MonoBehaviour
 					// Once the finger moves, the touch is a drag, and box buttons ignore the
 					// release that ends it.
 					inputLocked = true;
-					scrollVelocity = touchDeltaMove.deltaPosition.y / touchDeltaMove.deltaTime;
 					timeTouchEnded = Time.realtimeSinceStartup;
 	
 					float d = finger.deltaTime;
@@ -150,6 +147,7 @@ public class StoreCamera : MonoBehaviour
 					{
 						d = 1.0f;
 					}
+					scrollVelocity = touchDeltaMove.deltaPosition.y / d;
 					
 					// Rescales the finger delta to the real time since the last frame, so scroll
 					// speed does not depend on frame rate.

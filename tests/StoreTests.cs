@@ -35,6 +35,13 @@ public class StoreTests
 		Assert.False(GameData.Instance.themes);
 		Assert.Contains("Night/Sunset Themes", game.Run("screen"));
 
+		// A drag whose touches report no time since the last one still scrolls the list to a real spot.
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Ended })
+			Engine.Frame(new[] { new Touch { position = new Vector2(768, 1024), deltaPosition = new Vector2(0, 30), phase = phase } }, new KeyCode[0], new KeyCode[0]);
+		shown = game.Run("wait 0.5", "screen");
+		Assert.Contains("Night/Sunset Themes", shown);
+		Assert.DoesNotContain("NaN", shown);
+
 		Assert.Contains("scene: MainMenu", game.Run("press 1"));
 	}
 
