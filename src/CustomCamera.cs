@@ -734,7 +734,7 @@ public class CustomCamera : MonoBehaviour {
 				}
 			}
 		}
-		if (Input.GetKey (KeyCode.Escape)) {
+		if (Input.GetKeyUp (KeyCode.Escape)) {
 			MusicHandler.PlayMainMusic ();
 			StartCoroutine (StartLevel ("MainMenu", true));
 		}

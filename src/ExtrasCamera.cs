@@ -128,7 +128,7 @@ public class ExtrasCamera : MonoBehaviour
 	void Update ()
 	{
 		// On Android the hardware back key arrives as Escape.
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyUp(KeyCode.Escape))
 		{
 			StartCoroutine(GoBack());
 		}

@@ -59,7 +59,7 @@ public static class ShadowAndOutline
 	
 	public static void DrawShadow(Rect rect, string content, GUIStyle style, Color txtColor, Color shadowColor, Vector2 direction)
 	{
-		GUIStyle backupStyle = style;
+		Color backupTextColor = style.normal.textColor;
 		
 		style.normal.textColor = shadowColor;
 		rect.x += direction.x;
@@ -71,6 +71,6 @@ public static class ShadowAndOutline
 		rect.y -= direction.y;
 		GUI.Label(rect, content, style);
 
-		style = backupStyle;
+		style.normal.textColor = backupTextColor;
 	}
 }

@@ -169,7 +169,7 @@ public class TouchHandler : MonoBehaviour
 				
 				if(touchInfo[1].touched)
 				{
-					float sR = (Screen.height - touchInfo[1].touch.position.y) / bottomTouchY;
+					float sR = (Screen.height - touchInfo[1].touch.position.y) / (Screen.height - bottomTouchY);
 					sR /= 4;
 					if(touchInfo[1].warn)
 					{
