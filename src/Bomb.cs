@@ -23,7 +23,7 @@ public class Bomb : MonoBehaviour
 	void GetStartingPosition ()
 	{
 		// Get Position
-		Vector2 pos = (Vector2)transform.position;
+		Vector2 pos = transform.position;
 
 		// Determine randomly where to start
 		pos.x = ((SingleRandom.Instance.Next (1036) + 250) / 100f) - 7.68f;
@@ -34,7 +34,7 @@ public class Bomb : MonoBehaviour
 		pos.y = Mathf.Clamp (pos.y, -7.5f, 6.5f);
 
 		// Set so not on top of existing egg
-		transform.position = (Vector3)pos;
+		transform.position = pos;
 	}
 
 	bool ClearOfPlayers ()
@@ -43,7 +43,7 @@ public class Bomb : MonoBehaviour
 
 		// Check if near another egg
 		foreach (PlayerEgg e in eggs) {
-			float dist = Vector2.Distance ((Vector2)transform.position, (Vector2)e.transform.position);
+			float dist = Vector2.Distance (transform.position, e.transform.position);
 			if (dist < 3) {
 				return false;
 			}

@@ -372,7 +372,7 @@ public class GameCamera : MonoBehaviour
 		if(nest != null)
 		{
 			nest.Enable();
-			nest.transform.position = (Vector2)new Vector2(-2.5f, 4f);
+			nest.transform.position = new Vector2(-2.5f, 4f);
             nest.avoidPos = new Vector2(2.5f, 4f);
 		}
 		if(nest2 != null)

@@ -80,7 +80,7 @@ public class SocialHandler : MonoBehaviour
 	{
 		// The divisor is one less than the max. For example, a maxShells of 6 needs 5 shells
 		// unlocked.
-		double progress = (double)GameData.Instance.shellsUnlocked / (double)(GameData.Instance.maxShells - 1) * 100.0;
+		double progress = (double)GameData.Instance.shellsUnlocked / (GameData.Instance.maxShells - 1) * 100.0;
 
 		if (Social.localUser.authenticated && progress >= 100.0)
 		{
@@ -94,7 +94,7 @@ public class SocialHandler : MonoBehaviour
 
 	public static void UpdateHairAchievement() // call on hair unlock
 	{
-		double progress = (double)GameData.Instance.hairUnlocked / (double)(GameData.Instance.maxHair - 1) * 100.0;
+		double progress = (double)GameData.Instance.hairUnlocked / (GameData.Instance.maxHair - 1) * 100.0;
 		
 		if (Social.localUser.authenticated && progress >= 100.0)
 		{
@@ -108,7 +108,7 @@ public class SocialHandler : MonoBehaviour
 
 	public static void UpdateEyesAchievement() // call on eye unlock
 	{
-		double progress = (double)GameData.Instance.eyesUnlocked / (double)(GameData.Instance.maxEyes - 1) * 100.0;
+		double progress = (double)GameData.Instance.eyesUnlocked / (GameData.Instance.maxEyes - 1) * 100.0;
 		
 		if (Social.localUser.authenticated && progress >= 100.0)
 		{
@@ -122,7 +122,7 @@ public class SocialHandler : MonoBehaviour
 
 	public static void UpdateMouthAchievement() // call on mouth unlock
 	{
-		double progress = (double)GameData.Instance.mouthUnlocked / (double)(GameData.Instance.maxMouths - 1) * 100.0;
+		double progress = (double)GameData.Instance.mouthUnlocked / (GameData.Instance.maxMouths - 1) * 100.0;
 		
 		if (Social.localUser.authenticated && progress >= 100.0)
 		{
@@ -148,7 +148,7 @@ public class SocialHandler : MonoBehaviour
 		maxUnlockables += GameData.Instance.maxEyes - 1;
 		maxUnlockables += GameData.Instance.maxMouths - 1;
 
-		double progress = (double)numUnlocked / (double)maxUnlockables * 100.0;
+		double progress = (double)numUnlocked / maxUnlockables * 100.0;
 
 		if (Social.localUser.authenticated && progress >= 100.0)
 		{
@@ -224,7 +224,7 @@ public class SocialHandler : MonoBehaviour
 			// **** attempt to catch up all old acchievements not yet unlocked ****
 
 			// ** shells **
-			double progress = (double)GameData.Instance.shellsUnlocked / (double)(GameData.Instance.maxShells - 1) * 100.0;
+			double progress = (double)GameData.Instance.shellsUnlocked / (GameData.Instance.maxShells - 1) * 100.0;
 		
 			if (Social.localUser.authenticated && progress >= 100.0)
 			{
@@ -232,7 +232,7 @@ public class SocialHandler : MonoBehaviour
 			}
 		
 			// ** hair **
-			progress = (double)GameData.Instance.hairUnlocked / (double)(GameData.Instance.maxHair - 1) * 100.0;
+			progress = (double)GameData.Instance.hairUnlocked / (GameData.Instance.maxHair - 1) * 100.0;
 		
 			if (Social.localUser.authenticated && progress >= 100.0)
 			{
@@ -240,7 +240,7 @@ public class SocialHandler : MonoBehaviour
 			}
 		
 			// ** eyes **
-			progress = (double)GameData.Instance.eyesUnlocked / (double)(GameData.Instance.maxEyes - 1) * 100.0;
+			progress = (double)GameData.Instance.eyesUnlocked / (GameData.Instance.maxEyes - 1) * 100.0;
 		
 			if (Social.localUser.authenticated && progress >= 100.0)
 			{
@@ -248,7 +248,7 @@ public class SocialHandler : MonoBehaviour
 			}
 		
 			// ** mouths **
-			progress = (double)GameData.Instance.mouthUnlocked / (double)(GameData.Instance.maxMouths - 1) * 100.0;
+			progress = (double)GameData.Instance.mouthUnlocked / (GameData.Instance.maxMouths - 1) * 100.0;
 		
 			if (Social.localUser.authenticated && progress >= 100.0)
 			{
@@ -267,7 +267,7 @@ public class SocialHandler : MonoBehaviour
 			maxUnlockables += GameData.Instance.maxEyes - 1;
 			maxUnlockables += GameData.Instance.maxMouths - 1;
 			
-			progress = (double)numUnlocked / (double)maxUnlockables * 100.0;
+			progress = (double)numUnlocked / maxUnlockables * 100.0;
 			
 			if (Social.localUser.authenticated && progress >= 100.0)
 			{
