@@ -157,8 +157,6 @@ public class MultiplayerCamera : MonoBehaviour {
 		GUI.skin = dialogSkin;
 		GUI.skin.font = font;
 		GUI.skin.label.fontSize = fontSize;
-		int buffer = fontSize/10;
-		float posX = Screen.width/2-hudWidth/2;
 		
 		// The start screen appears only before round 1 begins. Later rounds go straight into play.
 		if (GameData.Instance.mpGame.round == 1 && !player1.multiplayerGameStarted)

@@ -6,7 +6,6 @@ public static class ShadowAndOutline
 	public static void DrawOutline(Rect rect, string text, GUIStyle style, Color outColor, Color inColor, float size, bool button = true, bool removeRegex = false)
 	{
 		float halfSize = size * 0.5f;
-		GUIStyle backupStyle = new GUIStyle(style);
 		
 		Color backupColor = GUI.color;
 		Color backupTextColor = style.normal.textColor;
@@ -54,7 +53,6 @@ public static class ShadowAndOutline
 		GUI.Label(rect, text, style);
 
 		style.normal.textColor = backupTextColor;
-		style = backupStyle;
 	}	
 	
 	public static void DrawShadow(Rect rect, string content, GUIStyle style, Color txtColor, Color shadowColor, Vector2 direction)

@@ -14,7 +14,6 @@ public class TimerUI : MonoBehaviour
 	private void Start ()
 	{	
 		float pW = Screen.height / 2048.0f; //actual scale
-		float pH = Screen.height / (float)1536; //special hud scale
 		
 		sO = (int)(pW * 8);
 		fontSize = (int)(pW * 60);

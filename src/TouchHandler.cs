@@ -36,7 +36,6 @@ public class TouchHandler : MonoBehaviour
 	private void Start ()
 	{
 		float pW = Screen.height / 2048.0f; //actual scale
-		float pH = Screen.height / (float)1536; //special hud scale
 		
 		// The gap between topTouchY and bottomTouchY is a dead zone; a touch that starts there is
 		// claimed by neither player.

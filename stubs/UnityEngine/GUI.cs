@@ -20,18 +20,6 @@ namespace UnityEngine
 		public TextAnchor alignment;
 		public GUIStyleState normal = new GUIStyleState();
 
-		public GUIStyle()
-		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			fontSize = other.fontSize;
-			alignment = other.alignment;
-			normal = new GUIStyleState { textColor = other.normal.textColor };
-		}
-
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 
 		public static implicit operator GUIStyle(string styleName)
