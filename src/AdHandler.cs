@@ -261,8 +261,7 @@ public class AdHandler : MonoBehaviour
 		if (ev.Contains ("REWARDAPPROVEDINFO")) {
 			// Reward events carry the amount after '|'. "REWARDAPPROVEDINFO|25.0" adds 25, and the
 			// int cast drops any fraction.
-			char[] delimitHere2 = { '|' };
-			string[] amountArray = ev.Split (delimitHere2);
+			string[] amountArray = ev.Split ('|');
 			double amount = double.Parse (amountArray [1], System.Globalization.CultureInfo.InvariantCulture);
 			GameData.Instance.spendingPoints += (int)amount;
 			// Points are capped at 9999, so 9990 plus 25 saves as 9999 while adReward still

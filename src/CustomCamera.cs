@@ -808,8 +808,7 @@ public class CustomCamera : MonoBehaviour {
 	private void LoadShells() {
 		items.Clear ();
 		for (int i = 0; i < GameData.Instance.maxShells; i++) {
-			string paths = "shell_small/eggsmall" + i;
-			items.Add(Resources.Load(paths, typeof(Texture2D)) as Texture2D);
+			items.Add(Resources.Load("shell_small/eggsmall" + i, typeof(Texture2D)) as Texture2D);
 			Resources.UnloadUnusedAssets();
 		}
 	}
@@ -817,8 +816,7 @@ public class CustomCamera : MonoBehaviour {
 	private void LoadMouths() {
 		items.Clear ();
 		for (int i = 0; i < GameData.Instance.maxMouths; i++) {
-			string paths = "mouth_small/mouthsmall" + i;
-			items.Add(Resources.Load(paths, typeof(Texture2D)) as Texture2D);
+			items.Add(Resources.Load("mouth_small/mouthsmall" + i, typeof(Texture2D)) as Texture2D);
 			Resources.UnloadUnusedAssets();
 		}
 	}
@@ -826,8 +824,7 @@ public class CustomCamera : MonoBehaviour {
 	private void LoadHair() {
 		items.Clear ();
 		for (int i = 0; i < GameData.Instance.maxHair; i++) {
-			string paths = "hair_small/hairsmall" + i;
-			items.Add(Resources.Load(paths, typeof(Texture2D)) as Texture2D);
+			items.Add(Resources.Load("hair_small/hairsmall" + i, typeof(Texture2D)) as Texture2D);
 			Resources.UnloadUnusedAssets();
 		}
 	}
@@ -835,8 +832,7 @@ public class CustomCamera : MonoBehaviour {
 	private void LoadEyes() {
 		items.Clear ();
 		for (int i = 0; i < GameData.Instance.maxEyes; i++) {
-			string paths = "eyes_small/eyesmall" + i;
-			items.Add(Resources.Load(paths, typeof(Texture2D)) as Texture2D);
+			items.Add(Resources.Load("eyes_small/eyesmall" + i, typeof(Texture2D)) as Texture2D);
 			Resources.UnloadUnusedAssets();
 		}
 	}

@@ -136,8 +136,7 @@ public class Enemy : MonoBehaviour {
 	}
 
 	private float GetAngle (Vector2 pos) {
-		float angle = Mathf.Atan2(pos.y, pos.x);
-		return angle;
+		return Mathf.Atan2(pos.y, pos.x);
 	}
 
 	private void SetFacePosition () {
@@ -167,15 +166,13 @@ public class Enemy : MonoBehaviour {
 		float currentAlpha = transform.renderer.material.color.a;
 		// The step is deltaTime/2, so the fade lasts about two seconds.
 		for(float t = 0.0f; t < 1.0f; t += Time.deltaTime/2) {
-			Color newColor = new Color(1, 1, 1, Mathf.Lerp(currentAlpha, 0, t));
-			egg.GetComponent<SpriteRenderer>().color = newColor;
+			egg.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, Mathf.Lerp(currentAlpha, 0, t));
 			yield return null;
 		}
 		Destroy(gameObject);
 	}
 
 	public static float ConvertScale (float old_value, float old_min, float old_max, float new_min, float new_max) {
-		float new_value = ( ( old_value - old_min ) / ( old_max - old_min ) ) * ( new_max - new_min ) + new_min;
-		return new_value ;
+		return ( ( old_value - old_min ) / ( old_max - old_min ) ) * ( new_max - new_min ) + new_min;
 	}
 }

@@ -207,10 +207,9 @@ public class MenuCamera : MonoBehaviour {
 			StartCoroutine(StartLevel("Store"));
 		}
 		
-		string styleName2 = "GoogleButton";			
 		// The achievements button is drawn only once the Play Games user is signed in.
 		if (Social.localUser.authenticated && GUI.Button(new Rect(Screen.width/2+hudWidth/2-buttonSize*1.5f, 
-			Screen.height-buttonSize*2, buttonSize, buttonSize), string.Empty, menuSkin.GetStyle(styleName2)))
+			Screen.height-buttonSize*2, buttonSize, buttonSize), string.Empty, menuSkin.GetStyle("GoogleButton")))
 		{
 			SocialHandler.ShowAchievements();
 		}
@@ -233,7 +232,7 @@ public class MenuCamera : MonoBehaviour {
 			}
 			if (previewUp && aTouch.phase == TouchPhase.Began)
 			{
-				previewUp = false;;
+				previewUp = false;
 			}
 			if ( aTouch.phase == TouchPhase.Moved )
 				dragging = true;

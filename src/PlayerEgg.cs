@@ -288,8 +288,7 @@ public class PlayerEgg : MonoBehaviour
 		if(!revived && Vector2.Distance(revivePoint, transform.position) > 1.75f)
 		{
 			revived = true;
-			Color c = new Color(1, 1, 1, 1);
-			egg.GetComponent<SpriteRenderer>().color = c;
+			egg.GetComponent<SpriteRenderer>().color = Color.white;
 		}
 	}
 	
@@ -603,8 +602,7 @@ public class PlayerEgg : MonoBehaviour
 		StopCoroutine("PlayerDeath");
 		RevivePlayer();
 
-		Color c = new Color(1, 1, 1, 1);
-		egg.GetComponent<SpriteRenderer>().color = c;
+		egg.GetComponent<SpriteRenderer>().color = Color.white;
 		revived = true;
 		
 		//for online
@@ -824,8 +822,7 @@ public class PlayerEgg : MonoBehaviour
 				float t = 0f;
 				while(t < 1f)
 				{
-					Color newColor = new Color(1, 1, 1, Mathf.Lerp(startAlpha, 0f, t));
-					egg.GetComponent<SpriteRenderer>().color = newColor;
+					egg.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, Mathf.Lerp(startAlpha, 0f, t));
 					yield return null;
 					// Dividing by 2 makes the fade take about two seconds of scaled time. It
 					// pauses if timeScale is 0.
@@ -848,8 +845,7 @@ public class PlayerEgg : MonoBehaviour
 				revivePoint = transform.position;
 				
 				//give player protection by making them slightly transparent
-				Color newestColor = new Color(1, 1, 1, .5f);
-				egg.GetComponent<SpriteRenderer>().color = newestColor;
+				egg.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, .5f);
 				yield break;
 			}
 		}
@@ -947,9 +943,7 @@ public class PlayerEgg : MonoBehaviour
 	{
 		// Linear remap of old_value from the range old_min to old_max onto new_min to new_max. It
 		// is not clamped, and an empty old range (equal min and max) divides by zero.
-		float new_value = ( ( (old_value - old_min) / (old_max - old_min) ) * (new_max - new_min) ) + new_min;
-		
-		return new_value;
+		return ( ( (old_value - old_min) / (old_max - old_min) ) * (new_max - new_min) ) + new_min;
 	}
 
 }
