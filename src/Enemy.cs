@@ -113,7 +113,7 @@ public class Enemy : MonoBehaviour {
 				return false;
 			}
 		}
-		if ((Vector2.Distance(transform.position, new Vector2(0, 0))) < 3) {
+		if ((Vector2.Distance(transform.position, Vector2.zero)) < 3) {
 			return false;
 		}
 		return true;
@@ -127,7 +127,7 @@ public class Enemy : MonoBehaviour {
 		do {
 			startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100f - 7.68f;
 			startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100f - 10.24f;
-		} while ((Vector2.Distance(startPosition, new Vector2(0, 0))) < 3);
+		} while ((Vector2.Distance(startPosition, Vector2.zero)) < 3);
 		rigidbody2D.AddForce(startPosition * speed);
 
 		egg.SetActive(true);

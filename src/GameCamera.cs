@@ -183,11 +183,11 @@ public class GameCamera : MonoBehaviour
 			}
 			// The outline is drawn after the button over the same rect, so the visible "-" is the
 			// outlined text, not the button's label.
-			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "-", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8, true, false);
+			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "-", GUI.skin.label, Color.black, Color.white, fontSize/8, true, false);
 			
 			sensitivityStart += fontSize + buttonSize/4;
 
-			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, imageWidth*1.5f, buttonSize), "Control Sensitivity:\n" + GameData.Instance.sensitivity.ToString("0.0"), GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
+			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, imageWidth*1.5f, buttonSize), "Control Sensitivity:\n" + GameData.Instance.sensitivity.ToString("0.0"), GUI.skin.label, Color.black, Color.white, fontSize/8);
 
 			sensitivityStart +=  fontSize + imageWidth*1.6f - buttonSize;
 
@@ -206,7 +206,7 @@ public class GameCamera : MonoBehaviour
 					GameData.Instance.SaveData();
 				}
 			}
-			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "+", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8, true, false);
+			ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "+", GUI.skin.label, Color.black, Color.white, fontSize/8, true, false);
 		}
 		else if(!GameData.Instance.gameOver)
 		{
@@ -219,7 +219,7 @@ public class GameCamera : MonoBehaviour
 			
 			GUI.skin.label.fontSize = (int)(fontSize * 0.8f);
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY - fontSize*2, hudWidth, buttonSize), GameData.Instance.spendingPoints.ToString("N0") + " SP", GUI.skin.label, new Color(0,0,0), new Color(0,1,0), fontSize/8);
+			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY - fontSize*2, hudWidth, buttonSize), GameData.Instance.spendingPoints.ToString("N0") + " SP", GUI.skin.label, Color.black, Color.green, fontSize/8);
 			
 			GUI.skin.label.alignment = TextAnchor.MiddleLeft;
 			ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY, hudWidth, fontSize*1.5f), "SCORE: " + player1.score, GUI.skin.label, Color.white, Color.black, new Vector2(pxl, pxl));
@@ -275,23 +275,23 @@ public class GameCamera : MonoBehaviour
 			GUI.Label(new Rect(Screen.width/2 - timeWidth/2, Screen.height/2 - deadOffset2, timeWidth, timeHeight), timeImage);
 		else
 		{
-			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadOffset1, deadWidth, deadHeight), "<size=" + fontSize*0.75 + ">YOU</size>\nARE", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
+			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadOffset1, deadWidth, deadHeight), "<size=" + fontSize*0.75 + ">YOU</size>\nARE", GUI.skin.label, Color.black, Color.white, fontSize/8);
 			GUI.Label(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadOffset2, deadWidth, deadHeight), deadImage);
 		}
 
 		GUI.skin.label.alignment = TextAnchor.UpperLeft;
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - scoreOffsetX, Screen.height/2 + scoreOffsetY, deadWidth, fontSize*1.5f), "SCORE", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - scoreOffsetX, Screen.height/2 + scoreOffsetY + fontSize*1.5f, deadWidth, fontSize*1.5f), "TOP SCORE", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - scoreOffsetX, Screen.height/2 + scoreOffsetY, deadWidth, fontSize*1.5f), "SCORE", GUI.skin.label, Color.black, Color.white, fontSize/8);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - scoreOffsetX, Screen.height/2 + scoreOffsetY + fontSize*1.5f, deadWidth, fontSize*1.5f), "TOP SCORE", GUI.skin.label, Color.black, Color.white, fontSize/8);
 		
 		GUI.skin.label.alignment = TextAnchor.UpperRight;
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + scoreOffsetX - deadWidth, Screen.height/2 + scoreOffsetY, deadWidth, fontSize*1.5f), player1.score.ToString("N0"), GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + scoreOffsetX - deadWidth, Screen.height/2 + scoreOffsetY, deadWidth, fontSize*1.5f), player1.score.ToString("N0"), GUI.skin.label, Color.black, Color.white, fontSize/8);
 		
 		string bestScore = GameData.Instance.topScore.ToString("N0");
 		if(GameData.Instance.gameType == GameType.Rush)
 			bestScore = GameData.Instance.topScoreRush.ToString("N0");
 		if(GameData.Instance.gameType == GameType.None)
 			bestScore = "N/A";
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + scoreOffsetX - deadWidth, Screen.height/2 + scoreOffsetY + fontSize*1.5f, deadWidth, fontSize*1.5f), bestScore, GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + scoreOffsetX - deadWidth, Screen.height/2 + scoreOffsetY + fontSize*1.5f, deadWidth, fontSize*1.5f), bestScore, GUI.skin.label, Color.black, Color.white, fontSize/8);
 		
 		//main buttons!
 		GUI.skin.label.fontSize = (int)(fontSize*1.15f);
@@ -305,7 +305,7 @@ public class GameCamera : MonoBehaviour
 			ResetGame();
 
 		}
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - buttonWidth - buttonSpace, Screen.height/2 + buttonOffset, buttonWidth, buttonHeight), "-PLAY AGAIN-", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8, true, false);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - buttonWidth - buttonSpace, Screen.height/2 + buttonOffset, buttonWidth, buttonHeight), "-PLAY AGAIN-", GUI.skin.label, Color.black, Color.white, fontSize/8, true, false);
 		
 		GUI.Label(new Rect(Screen.width/2 + buttonSpace + (buttonWidth/2 - imageWidth/2), Screen.height/2 + buttonOffset + fontSize - imageHeight/2, imageWidth, buttonHeight), buttonImage);
 		if(GUI.Button(new Rect(Screen.width/2 + buttonSpace, Screen.height/2 + buttonOffset, buttonWidth, buttonHeight), "<color=#ffffffcc>-MAIN MENU-</color>", GUI.skin.label))
@@ -314,7 +314,7 @@ public class GameCamera : MonoBehaviour
 			// loading.
 			StartCoroutine(StartLevel("MainMenu"));
 		}
-		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + buttonSpace, Screen.height/2 + buttonOffset, buttonWidth, buttonHeight), "-MAIN MENU-", GUI.skin.label, new Color(0,0,0), new Color(1,1,1), fontSize/8, true, false);
+		ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 + buttonSpace, Screen.height/2 + buttonOffset, buttonWidth, buttonHeight), "-MAIN MENU-", GUI.skin.label, Color.black, Color.white, fontSize/8, true, false);
 
 		// The leaderboard button appears only for a signed-in platform user.
 		if(Social.localUser.authenticated)

@@ -296,8 +296,8 @@ public class MultiplayerCamera : MonoBehaviour {
 		if (nest != null)
 		{
 			nest.Enable();
-			nest.transform.position = new Vector2(0,0);
-			nest.avoidPos = new Vector2(0, 0);
+			nest.transform.position = Vector2.zero;
+			nest.avoidPos = Vector2.zero;
 		}
 		
 		GameData.Instance.gameType = GameType.Multiplayer;
