@@ -73,37 +73,37 @@ public class ExtrasCamera : MonoBehaviour
 	void Start ()
 	{	
 		// Both scale factors divide Screen.height, so layout follows screen height only; with a
-		// 1024-pixel-tall screen h is 0.5 and fontSize becomes 30.
-		float h = Screen.height/2048f;
-		float w = Screen.height/1536f;
+		// 1024-pixel-tall screen screenScaleY is 0.5 and fontSize becomes 30.
+		float screenScaleY = Screen.height/2048f;
+		float screenScaleX = Screen.height/1536f;
 		
-		fontSize = (int)(60f * h);
-		fontSize2 = (int)(35f * h);
+		fontSize = (int)(60f * screenScaleY);
+		fontSize2 = (int)(35f * screenScaleY);
 		
 		inertiaDuration = 0.75f;
 		
-		hudWidth = (int)(800f * w);
-		hudOffsetY = (int)(118f * h);
-		boxWidth = (int)(1122f * h);
-		boxHeight = (int)(227f * h);
-		boxOffset = (int)(270f * h);
-		creditHeight = (int)(850f * h);
+		hudWidth = (int)(800f * screenScaleX);
+		hudOffsetY = (int)(118f * screenScaleY);
+		boxWidth = (int)(1122f * screenScaleY);
+		boxHeight = (int)(227f * screenScaleY);
+		boxOffset = (int)(270f * screenScaleY);
+		creditHeight = (int)(850f * screenScaleY);
 
-		dialogWidth = (int)(961f * h);
-		dialogHeight = (int)(195f * h);
+		dialogWidth = (int)(961f * screenScaleY);
+		dialogHeight = (int)(195f * screenScaleY);
 		
-		headerOffset = (int)(95f * h);
+		headerOffset = (int)(95f * screenScaleY);
 		
-		arrowWidth = (int)(51f * h);
-		arrowHeight = (int)(88f * h);
-		arrowOffset = (int)(810f * h);
+		arrowWidth = (int)(51f * screenScaleY);
+		arrowHeight = (int)(88f * screenScaleY);
+		arrowOffset = (int)(810f * screenScaleY);
 		
-		buttonSize = (int)(180f * h);
+		buttonSize = (int)(180f * screenScaleY);
 
-		link1Width = (int)(382f * h);
-		link2Width = (int)(464f * h);
-		link3Width = (int)(202f * h);
-		linkHeight = (int)(270f * h);
+		link1Width = (int)(382f * screenScaleY);
+		link2Width = (int)(464f * screenScaleY);
+		link3Width = (int)(202f * screenScaleY);
+		linkHeight = (int)(270f * screenScaleY);
 		
 		// Six boxes are stacked boxOffset apart, so content and visible area are both six box
 		// pitches tall.

@@ -50,43 +50,43 @@ public class GameCamera : MonoBehaviour
 	int pauseSize;
 	void Start()
 	{
-		// Two scale factors from screen height: "aspect" maps a 2048-pixel-tall layout, "aspect2"
-		// a 1536-pixel one. On a 1024-high screen they are 0.5 and about 0.667, so fontSize
-		// becomes 30 and deadWidth 473.
-		var aspect = Screen.height/2048f;
-		var aspect2 = Screen.height/1536f;
+		// Two scale factors from screen height: screenScaleY maps a 2048-pixel-tall layout,
+		// screenScaleX a 1536-pixel one. On a 1024-high screen they are 0.5 and about 0.667, so
+		// fontSize becomes 30 and deadWidth 473.
+		var screenScaleY = Screen.height/2048f;
+		var screenScaleX = Screen.height/1536f;
 		
-        fontSize = (int)(60f * aspect);
+        fontSize = (int)(60f * screenScaleY);
 
-        deadWidth = (int)(710f * aspect2);
-        deadHeight = (int)(486f * aspect);
+        deadWidth = (int)(710f * screenScaleX);
+        deadHeight = (int)(486f * screenScaleY);
 
-        timeWidth = (int)(1022f * aspect2);
-        timeHeight = (int)(458f * aspect);
+        timeWidth = (int)(1022f * screenScaleX);
+        timeHeight = (int)(458f * screenScaleY);
 
-        deadOffset1 = (int)(568f * aspect);
-        deadOffset2 = (int)(424f * aspect);
+        deadOffset1 = (int)(568f * screenScaleY);
+        deadOffset2 = (int)(424f * screenScaleY);
 
-        recordWidth = (int)(189f * aspect2);
-        recordHeight = (int)(60f * aspect);
+        recordWidth = (int)(189f * screenScaleX);
+        recordHeight = (int)(60f * screenScaleY);
 
-        buttonSpace = (int)(0f * aspect2);
-        buttonOffset = (int)(500f * aspect);
-        buttonWidth = (int)(400f * aspect2);
-        buttonHeight = (int)(120f * aspect);
+        buttonSpace = (int)(0f * screenScaleX);
+        buttonOffset = (int)(500f * screenScaleY);
+        buttonWidth = (int)(400f * screenScaleX);
+        buttonHeight = (int)(120f * screenScaleY);
 
-        imageWidth = (int)(304f * aspect2);
-        imageHeight = (int)(40f * aspect2);
+        imageWidth = (int)(304f * screenScaleX);
+        imageHeight = (int)(40f * screenScaleX);
 
-        scoreOffsetX = (int)(234f * aspect2);
-        scoreOffsetY = (int)(200f * aspect);
-        bombOffsetY = (int)(10f * aspect);
-        bombSize = (int)(120f * aspect);
-        pauseSize = (int)(180f * aspect);
-		hudWidth = (int)(800f*aspect2);
-		hudOffsetY = (int)(118f*aspect);
+        scoreOffsetX = (int)(234f * screenScaleX);
+        scoreOffsetY = (int)(200f * screenScaleY);
+        bombOffsetY = (int)(10f * screenScaleY);
+        bombSize = (int)(120f * screenScaleY);
+        pauseSize = (int)(180f * screenScaleY);
+		hudWidth = (int)(800f*screenScaleX);
+		hudOffsetY = (int)(118f*screenScaleY);
 
-		buttonSize = (int)(180f*aspect);
+		buttonSize = (int)(180f*screenScaleY);
 
 		record.SetActive(false);
 		bg.GetComponent<SpriteRenderer>().sprite = ThemeHandler.bg;

@@ -42,40 +42,41 @@ public static class MultiplayerUI
     public static void Start()
     {
         // Both ratios come from Screen.height, so widths scale with height too. With a
-        // 1024-pixel-tall screen, hR is 0.5 and wR is 2/3, giving fontSize 30 and hudWidth 533.
-        float hR = Screen.height / 2048f;
-        float wR = Screen.height / 1536f;
+        // 1024-pixel-tall screen, screenScaleY is 0.5 and screenScaleX is 2/3, giving fontSize 30
+        // and hudWidth 533.
+        float screenScaleY = Screen.height / 2048f;
+        float screenScaleX = Screen.height / 1536f;
 
-        fontSize = (int)(60 * hR);
-        sO = (int)(4 * hR);
-        labelOffset = (int)(150 * hR);
-        bombOffsetY = (int)(120 * hR);
-        bombSize = (int)(120 * hR);
-        hudWidth = (int)(800 * wR);
-        roundOffset = (int)(150 * hR);
+        fontSize = (int)(60 * screenScaleY);
+        sO = (int)(4 * screenScaleY);
+        labelOffset = (int)(150 * screenScaleY);
+        bombOffsetY = (int)(120 * screenScaleY);
+        bombSize = (int)(120 * screenScaleY);
+        hudWidth = (int)(800 * screenScaleX);
+        roundOffset = (int)(150 * screenScaleY);
         // The leader block sits one and a half lines below the round title. With fontSize 60 and
         // roundOffset 150, leadOffset is 240.
         leadOffset = roundOffset + (int)(fontSize * 1.5f);
-        titleOffset = (int)(160 * hR);
-        pauseOffset = (int)(300 * hR);
-        hudOffsetY = (int)(118 * hR);
-        buttonSpace = (int)(0 * wR);
-        buttonOffset = (int)(620 * hR);
-        buttonWidth = (int)(400 * wR);
-        buttonHeight = (int)(120 * hR);
-        ruleButtonOffsetY = (int)(130 * hR);
-        ruleButtonDistance = (int)(220 * hR);
-        imageWidth = (int)(304 * wR);
-        imageHeight = (int)(40 * wR);
-        titleWidth = (int)(800 * hR);
-        titleHeight = (int)(485 * hR);
-        rulesWidth = (int)(1105 * hR);
-        rulesHeight = (int)(1121 * hR);
-        labelWidth = (int)(210 * hR);
-        labelHeight = (int)(33 * hR);
-        ruleButtonWidth = (int)(1200 * hR);
-        ruleButtonHeight = (int)(200 * hR);
-        buttonSize = (int)(180 * hR);
+        titleOffset = (int)(160 * screenScaleY);
+        pauseOffset = (int)(300 * screenScaleY);
+        hudOffsetY = (int)(118 * screenScaleY);
+        buttonSpace = (int)(0 * screenScaleX);
+        buttonOffset = (int)(620 * screenScaleY);
+        buttonWidth = (int)(400 * screenScaleX);
+        buttonHeight = (int)(120 * screenScaleY);
+        ruleButtonOffsetY = (int)(130 * screenScaleY);
+        ruleButtonDistance = (int)(220 * screenScaleY);
+        imageWidth = (int)(304 * screenScaleX);
+        imageHeight = (int)(40 * screenScaleX);
+        titleWidth = (int)(800 * screenScaleY);
+        titleHeight = (int)(485 * screenScaleY);
+        rulesWidth = (int)(1105 * screenScaleY);
+        rulesHeight = (int)(1121 * screenScaleY);
+        labelWidth = (int)(210 * screenScaleY);
+        labelHeight = (int)(33 * screenScaleY);
+        ruleButtonWidth = (int)(1200 * screenScaleY);
+        ruleButtonHeight = (int)(200 * screenScaleY);
+        buttonSize = (int)(180 * screenScaleY);
     }
 
     public static void DrawGameUI(PlayerEgg player)

@@ -64,30 +64,30 @@ public class StoreCamera : MonoBehaviour
 	
 	private void Start ()
 	{	
-		// Both scales come from screen height, so layout follows height only. At 1536 px tall, pW
-		// is 0.75 and fontSize is 45.
-		float pW = Screen.height / 2048.0f; //actual scale
-		float pH = Screen.height / (float)1536; //special hud scale
+		// Both scales come from screen height, so layout follows height only. At 1536 px tall,
+		// screenScaleY is 0.75 and fontSize is 45.
+		float screenScaleY = Screen.height / 2048.0f; //actual scale
+		float screenScaleX = Screen.height / 1536.0f; //special hud scale
 		
-		fontSize = (int)(pW * 60);
+		fontSize = (int)(screenScaleY * 60);
 		inertiaDuration = 0.75f;
 		
-		hudWidth = (int)(pH * 800);
-		hudOffsetY = (int)(pW * 118);
+		hudWidth = (int)(screenScaleX * 800);
+		hudOffsetY = (int)(screenScaleY * 118);
 		
-		boxWidth = (int)(pW * 1122);
-		boxHeight = (int)(pW * 227);
-		boxOffset = (int)(pW * 270);
+		boxWidth = (int)(screenScaleY * 1122);
+		boxHeight = (int)(screenScaleY * 227);
+		boxOffset = (int)(screenScaleY * 270);
 
-		dialogWidth = (int)(pW * 961);
-		dialogHeight = (int)(pW * 195);
+		dialogWidth = (int)(screenScaleY * 961);
+		dialogHeight = (int)(screenScaleY * 195);
 		
-		headerOffset = (int)(pW * 95);
-		arrowWidth = (int)(pW * 51);
-		arrowHeight = (int)(pW * 88);
-		arrowOffset = (int)(pW * 778);	
-		buttonSize = (int)(pW * 180);
-		scrollHeight = (int)(pW * 1468);
+		headerOffset = (int)(screenScaleY * 95);
+		arrowWidth = (int)(screenScaleY * 51);
+		arrowHeight = (int)(screenScaleY * 88);
+		arrowOffset = (int)(screenScaleY * 778);	
+		buttonSize = (int)(screenScaleY * 180);
+		scrollHeight = (int)(screenScaleY * 1468);
 		
 		// The scroll area starts half an arrow below the up arrow, so touches on the header and
 		// back button do not start a drag.
@@ -242,7 +242,7 @@ public class StoreCamera : MonoBehaviour
 
 		
 		// Boxes start at scrollRect.y inside the scroll view, and each one adds boxOffset (270 ×
-		// pW) to the next position.
+		// screenScaleY) to the next position.
 		float next = scrollRect.y;
 
 		if(!GameData.Instance.themes)

@@ -35,13 +35,13 @@ public class TouchHandler : MonoBehaviour
 	
 	private void Start ()
 	{
-		float pW = Screen.height / 2048.0f; //actual scale
+		float screenScaleY = Screen.height / 2048.0f; //actual scale
 		
 		// The gap between topTouchY and bottomTouchY is a dead zone; a touch that starts there is
 		// claimed by neither player.
-		topTouchY = (int)(pW * 945);
-		bottomTouchY = (int)(pW * 1096);
-		warningSize = (int)(pW * 7);
+		topTouchY = (int)(screenScaleY * 945);
+		bottomTouchY = (int)(screenScaleY * 1096);
+		warningSize = (int)(screenScaleY * 7);
 		warningDistance = 0;
 		touchInfo = new TouchData[2];
 		touchInfo[0] = new TouchData();
