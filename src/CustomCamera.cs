@@ -329,7 +329,7 @@ public class CustomCamera : MonoBehaviour {
 	}
 
 	private void DrawShells() {
-		int top = 0;
+		int nextPageLeft = 0;
 		int left = Screen.width / 2 - boxOffsetX;
 		int newLeft = left;
 		int posY = boxOffsetY;
@@ -440,19 +440,19 @@ public class CustomCamera : MonoBehaviour {
 				}
 				// newLeft is remembered here as the end of the row. When the page is done, the
 				// next page starts where that row ended.
-				top = newLeft;
+				nextPageLeft = newLeft;
 				newLeft = left;
 				posY += boxHeight + boxSpaceY;
 			}
-			newLeft = top;
-			left = top;
+			newLeft = nextPageLeft;
+			left = nextPageLeft;
 			posY = boxOffsetY;
 		}
 		GUI.EndScrollView ();
 	}
 
 	private void DrawHair() {
-		int top = 0;
+		int nextPageLeft = 0;
 		int left = Screen.width / 2 - boxOffsetX;
 		int newLeft = left;
 		int posY = boxOffsetY;
@@ -518,19 +518,19 @@ public class CustomCamera : MonoBehaviour {
 						listEnd = false;
 					}
 				}
-				top = newLeft;
+				nextPageLeft = newLeft;
 				newLeft = left;
 				posY += boxHeight + boxSpaceY;
 			}
-			newLeft = top;
-			left = top;
+			newLeft = nextPageLeft;
+			left = nextPageLeft;
 			posY = boxOffsetY;
 		}
 		GUI.EndScrollView ();
 	}
 
 	private void DrawEyes() {
-		int top = 0;
+		int nextPageLeft = 0;
 		int left = Screen.width / 2 - boxOffsetX;
 		int newLeft = left;
 		int posY = boxOffsetY;
@@ -597,19 +597,19 @@ public class CustomCamera : MonoBehaviour {
 						listEnd = false;
 					}
 				}
-				top = newLeft;
+				nextPageLeft = newLeft;
 				newLeft = left;
 				posY += boxHeight + boxSpaceY;
 			}
-			newLeft = top;
-			left = top;
+			newLeft = nextPageLeft;
+			left = nextPageLeft;
 			posY = boxOffsetY;
 		}
 		GUI.EndScrollView ();
 	}
 
 	private void DrawMouth() {
-		int top = 0;
+		int nextPageLeft = 0;
 		int left = Screen.width / 2 - boxOffsetX;
 		int newLeft = left;
 		int posY = boxOffsetY;
@@ -674,12 +674,12 @@ public class CustomCamera : MonoBehaviour {
 						listEnd = false;
 					}
 				}
-				top = newLeft;
+				nextPageLeft = newLeft;
 				newLeft = left;
 				posY += boxHeight + boxSpaceY;
 			}
-			newLeft = top;
-			left = top;
+			newLeft = nextPageLeft;
+			left = nextPageLeft;
 			posY = boxOffsetY;
 		}
 		GUI.EndScrollView ();

@@ -172,26 +172,26 @@ public class ExtrasCamera : MonoBehaviour
 			StartCoroutine(GoBack());
 		}
 		
-		// From here on, x holds a vertical position. It starts at scrollRect.y and moves down one
-		// boxOffset for each box, so changing the call order reorders the boxes on screen.
+		// y starts at scrollRect.y and moves down one boxOffset for each box, so changing the call
+		// order reorders the boxes on screen.
 		scrollPosition = GUI.BeginScrollView(scrollRect, scrollPosition, scrollViewRect, GUIStyle.none, GUIStyle.none);
-		float x = scrollRect.y;
-		DrawCreditsBox(x);
+		float y = scrollRect.y;
+		DrawCreditsBox(y);
 		
-		x = x + boxOffset;
-		DrawThemeBox(x, true);
+		y = y + boxOffset;
+		DrawThemeBox(y, true);
 		
-		x = x + boxOffset;
-		DrawThemeBox(x, false);
+		y = y + boxOffset;
+		DrawThemeBox(y, false);
 		
-		x = x + boxOffset;
-		DrawMPInstructionBox(x);
+		y = y + boxOffset;
+		DrawMPInstructionBox(y);
 		
-		x = x + boxOffset;
-		DrawRateBox(x);
+		y = y + boxOffset;
+		DrawRateBox(y);
 		
-		x = x + boxOffset;
-		DrawOasisBox(x);
+		y = y + boxOffset;
+		DrawOasisBox(y);
 		
 		GUI.EndScrollView();
 		

@@ -152,7 +152,7 @@ public class GameCamera : MonoBehaviour
 		GUI.skin.font = font;
 		GUI.skin.label.fontSize = fontSize;
 		// Shadow offset in pixels, a tenth of the font size: 6 at fontSize 60.
-		int pxl = fontSize/10;
+		int shadowOffset = fontSize/10;
 		// Integer division: odd widths lose half a pixel, so the HUD can sit one pixel left of
 		// centre.
 		float x = Screen.width/2 - hudWidth/2;
@@ -160,7 +160,7 @@ public class GameCamera : MonoBehaviour
 		if(GameData.Instance.paused)
 		{
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-			ShadowAndOutline.DrawShadow(new Rect(0, Screen.height/2 - fontSize*0.75f, Screen.width, fontSize*1.5f), "-PAUSED-", GUI.skin.label, Color.white, Color.black, new Vector2(pxl, pxl));
+			ShadowAndOutline.DrawShadow(new Rect(0, Screen.height/2 - fontSize*0.75f, Screen.width, fontSize*1.5f), "-PAUSED-", GUI.skin.label, Color.white, Color.black, new Vector2(shadowOffset, shadowOffset));
 			GUI.skin.label.alignment = TextAnchor.UpperCenter;
 			
 			var sensitivityWidth = fontSize*2 + imageWidth*1.6f + buttonSize/4;
@@ -222,7 +222,7 @@ public class GameCamera : MonoBehaviour
 			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY - fontSize*2, hudWidth, buttonSize), GameData.Instance.spendingPoints.ToString("N0") + " SP", GUI.skin.label, Color.black, Color.green, fontSize/8);
 			
 			GUI.skin.label.alignment = TextAnchor.MiddleLeft;
-			ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY, hudWidth, fontSize*1.5f), "SCORE: " + player1.score, GUI.skin.label, Color.white, Color.black, new Vector2(pxl, pxl));
+			ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY, hudWidth, fontSize*1.5f), "SCORE: " + player1.score, GUI.skin.label, Color.white, Color.black, new Vector2(shadowOffset, shadowOffset));
 			
 			
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
@@ -233,11 +233,11 @@ public class GameCamera : MonoBehaviour
 				topScore = GameData.Instance.topScoreRush.ToString("N0");
 			if(GameData.Instance.gameType == GameType.None)
 				topScore = "N/A";
-			ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY, hudWidth, fontSize*1.5f), "     HIGH SCORE: " + topScore, GUI.skin.label, Color.white, Color.black, new Vector2(pxl, pxl));			
+			ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY, hudWidth, fontSize*1.5f), "     HIGH SCORE: " + topScore, GUI.skin.label, Color.white, Color.black, new Vector2(shadowOffset, shadowOffset));			
 			
 			if(GameData.Instance.gameType == GameType.Rush)
 				ShadowAndOutline.DrawShadow(new Rect(Screen.width/2 - hudWidth/2, hudOffsetY + fontSize*1.5f, hudWidth, fontSize*2.5f), "<size=" + fontSize*2.5f + ">" + GameData.Instance.timeLeft.ToString("N1") + "</size>", 
-				                            dialogSkin.GetStyle("Timer"), Color.white, Color.black, new Vector2(pxl, pxl));
+				                            dialogSkin.GetStyle("Timer"), Color.white, Color.black, new Vector2(shadowOffset, shadowOffset));
 				
 		}
 		

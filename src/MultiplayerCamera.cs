@@ -283,9 +283,9 @@ public class MultiplayerCamera : MonoBehaviour {
 		foreach (Bomb bomb in bombs)
 			Destroy(bomb.gameObject);
 			
-		TimeBonus[] bonus = FindObjectsOfType(typeof(TimeBonus)) as TimeBonus[];
-		foreach (TimeBonus bonu in bonus)
-			Destroy(bonu.gameObject);
+		TimeBonus[] bonuses = FindObjectsOfType(typeof(TimeBonus)) as TimeBonus[];
+		foreach (TimeBonus bonus in bonuses)
+			Destroy(bonus.gameObject);
 			
 		if (player1 != null)
 			player1.ResetGame ();

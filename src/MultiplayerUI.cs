@@ -4,7 +4,7 @@ public static class MultiplayerUI
 {
     static int fontSize = 0;
     static int labelOffset;
-    static int sO;
+    static int shadowOffset;
     static int hudWidth;
     static int bombOffsetY;
     static int bombSize;
@@ -48,7 +48,7 @@ public static class MultiplayerUI
         float screenScaleX = Screen.height / 1536f;
 
         fontSize = (int)(60 * screenScaleY);
-        sO = (int)(4 * screenScaleY);
+        shadowOffset = (int)(4 * screenScaleY);
         labelOffset = (int)(150 * screenScaleY);
         bombOffsetY = (int)(120 * screenScaleY);
         bombSize = (int)(120 * screenScaleY);
@@ -96,28 +96,29 @@ public static class MultiplayerUI
             // appears in DrawRoundOverUI and DrawGameOverUI, so all three must change together.
             if (GameData.Instance.mpGame.gameMode != GameMode.EggBomber && GameData.Instance.mpGame.gameMode != GameMode.LastEggStanding)
             {
-                // Each text is drawn twice. A black copy shifted by sO goes first and the coloured
-                // copy goes on top, so swapping the order would hide the colour under the shadow.
-                GUI.Label(new Rect(0 + sO, Screen.height - labelOffset + sO, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.score + "</size> - " + player.opponent.score + "</color>");
+                // Each text is drawn twice. A black copy shifted by shadowOffset goes first and the
+                // coloured copy goes on top, so swapping the order would hide the colour under the
+                // shadow.
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height - labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.score + "</size> - " + player.opponent.score + "</color>");
                 GUI.Label(new Rect(0, Screen.height - labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 1.25f + "><color=#ff4242>" + player.score + "</color></size> - <color=#42c3ff>" + player.opponent.score + "</color>");
             }
             else
             {
-                GUI.Label(new Rect(0 + sO, Screen.height - labelOffset + sO, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.winCount + "</size> - " + player.opponent.winCount + "</color>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height - labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.winCount + "</size> - " + player.opponent.winCount + "</color>");
                 GUI.Label(new Rect(0, Screen.height - labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 1.25f + "><color=#ff4242>" + player.winCount + "</color></size> - <color=#42c3ff>" + player.opponent.winCount + "</color>");
             }
 
             if(player.touchInfo.warn)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height/2 + labelOffset + sO, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>PLAYER 2 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height/2 + labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>PLAYER 2 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#ff4242>PLAYER 2 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
             }
 
             if(player.touchingNest && !player.opponent.touchingNest)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height / 2 + labelOffset + sO+fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 1.</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height / 2 + labelOffset + shadowOffset+fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 1.</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#ff4242>Waiting for Player 1</color></size>");
             }
         }
@@ -125,26 +126,26 @@ public static class MultiplayerUI
         {
             if (GameData.Instance.mpGame.gameMode != GameMode.EggBomber && GameData.Instance.mpGame.gameMode != GameMode.LastEggStanding)
             {
-                GUI.Label(new Rect(0 + sO, Screen.height - labelOffset + sO, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.score + "</size> - " + player.opponent.score + "</color>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height - labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.score + "</size> - " + player.opponent.score + "</color>");
                 GUI.Label(new Rect(0, Screen.height - labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 1.25f + "><color=#42c3ff>" + player.score + "</color></size> - <color=#ff4242>" + player.opponent.score + "</color>");
             }
             else
             {
-                GUI.Label(new Rect(0 + sO, Screen.height - labelOffset + sO, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.winCount + "</size> - " + player.opponent.winCount + "</color>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height - labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 1.25f + ">" + player.winCount + "</size> - " + player.opponent.winCount + "</color>");
                 GUI.Label(new Rect(0, Screen.height - labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 1.25f + "><color=#42c3ff>" + player.winCount + "</color></size> - <color=#ff4242>" + player.opponent.winCount + "</color>");
             }
 
             if (player.touchInfo.warn)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height / 2 + labelOffset + sO, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>PLAYER 1 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height / 2 + labelOffset + shadowOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>PLAYER 1 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#42c3ff>PLAYER 1 YOUR FINGER IS OUT OF BOUNDS!</color></size>");
             }
 
             if (player.touchingNest && !player.opponent.touchingNest)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height / 2 + labelOffset + sO + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 2.</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height / 2 + labelOffset + shadowOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 2.</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#42c3ff>Waiting for Player 2</color></size>");
             }
         }
@@ -156,7 +157,7 @@ public static class MultiplayerUI
         {
            round = "Overtime";
         }
-        GUI.Label(new Rect(0 + sO, Screen.height - labelOffset + (fontSize * 1.25f) + sO, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 0.7f + ">" + round + "</size></color>");
+        GUI.Label(new Rect(0 + shadowOffset, Screen.height - labelOffset + (fontSize * 1.25f) + shadowOffset, Screen.width, fontSize * 1.5f), "<color=black><size=" + fontSize * 0.7f + ">" + round + "</size></color>");
         GUI.Label(new Rect(0, Screen.height - labelOffset + (fontSize * 1.25f), Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + ">" + round + "</size>");
 
         // Bomb icons start a quarter font from the left and step by half a bomb plus half a font.
@@ -241,8 +242,8 @@ public static class MultiplayerUI
 
         GUI.skin.label.alignment = TextAnchor.UpperCenter;
 
-        ShadowAndOutline.DrawOutline(new Rect(0 + sO, Screen.height / 2 + roundOffset + sO, Screen.width, fontSize * 1.5f), "ROUND " + GameData.Instance.mpGame.round + " END!", GUI.skin.label, Color.black, Color.white, fontSize / 8,false,false);
-        ShadowAndOutline.DrawOutline(new Rect(0 + sO, Screen.height / 2 + leadOffset + sO, Screen.width, fontSize * 6), leader, GUI.skin.label, Color.black, Color.white, fontSize / 8,false,true);
+        ShadowAndOutline.DrawOutline(new Rect(0 + shadowOffset, Screen.height / 2 + roundOffset + shadowOffset, Screen.width, fontSize * 1.5f), "ROUND " + GameData.Instance.mpGame.round + " END!", GUI.skin.label, Color.black, Color.white, fontSize / 8,false,false);
+        ShadowAndOutline.DrawOutline(new Rect(0 + shadowOffset, Screen.height / 2 + leadOffset + shadowOffset, Screen.width, fontSize * 6), leader, GUI.skin.label, Color.black, Color.white, fontSize / 8,false,true);
 
         GUI.skin.label.fontSize = (int)(fontSize * 1.15f);
         GUI.skin.label.alignment = TextAnchor.UpperCenter;
@@ -459,7 +460,7 @@ public static class MultiplayerUI
             if (player.touchingNest && !player.opponent.touchingNest)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height / 2 + labelOffset + sO + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 1.</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height / 2 + labelOffset + shadowOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 1.</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#ff4242>Waiting for Player 1</color></size>");
             }
         }
@@ -468,7 +469,7 @@ public static class MultiplayerUI
             if (player.touchingNest && !player.opponent.touchingNest)
             {
                 GUI.skin.label.alignment = TextAnchor.UpperLeft;
-                GUI.Label(new Rect(0 + sO, Screen.height / 2 + labelOffset + sO + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 2.</color></size>");
+                GUI.Label(new Rect(0 + shadowOffset, Screen.height / 2 + labelOffset + shadowOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=black>Waiting for Player 2.</color></size>");
                 GUI.Label(new Rect(0, Screen.height / 2 + labelOffset + fontSize, Screen.width, fontSize * 1.5f), "<size=" + fontSize * 0.7f + "><color=#42c3ff>Waiting for Player 2</color></size>");
             }
 
@@ -629,14 +630,14 @@ public static class MultiplayerUI
         GUI.skin.label.alignment = TextAnchor.MiddleCenter;
         ShadowAndOutline.DrawOutline(new Rect(Screen.width / 2 - rulesWidth / 2, Screen.height / 2 - rulesHeight / 2, rulesWidth, fontSize * 2), "<size=" + fontSize * 0.85 + ">RULES</size>", GUI.skin.label, Color.black, Color.white, fontSize / 8, false, false);
 
-        int o = Screen.height / 2 - rulesHeight / 2 + ruleButtonOffsetY;
-        DrawRuleBox(o, GameMode.TopScore, camera);
-        o += ruleButtonDistance;
-        DrawRuleBox(o, GameMode.LastEggStanding, camera);
-        o += ruleButtonDistance;
-        DrawRuleBox(o, GameMode.EggBomber, camera);
-        o += ruleButtonDistance;
-        DrawRuleBox(o, GameMode.FriendlyEggGrab, camera);
+        int y = Screen.height / 2 - rulesHeight / 2 + ruleButtonOffsetY;
+        DrawRuleBox(y, GameMode.TopScore, camera);
+        y += ruleButtonDistance;
+        DrawRuleBox(y, GameMode.LastEggStanding, camera);
+        y += ruleButtonDistance;
+        DrawRuleBox(y, GameMode.EggBomber, camera);
+        y += ruleButtonDistance;
+        DrawRuleBox(y, GameMode.FriendlyEggGrab, camera);
     }
 
     /// <summary>

@@ -9,13 +9,13 @@ public class TimerUI : MonoBehaviour
 	public GUISkin dialogSkin;
 	
 	private int fontSize;
-	private int sO;
+	private int shadowOffset;
 	
 	private void Start ()
 	{	
 		float screenScaleY = Screen.height / 2048.0f; //actual scale
 		
-		sO = (int)(screenScaleY * 8);
+		shadowOffset = (int)(screenScaleY * 8);
 		fontSize = (int)(screenScaleY * 60);
 	}
 	
@@ -30,9 +30,9 @@ public class TimerUI : MonoBehaviour
 			
 			// Rotates all later GUI drawing in this OnGUI call by -90° around the screen centre.
 			GUIUtility.RotateAroundPivot(-90.0f, new Vector2(Screen.width / 2, Screen.height / 2));
-			// The black copy is offset by sO (8 × screenScaleY) and drawn first, so it shows as a drop
-			// shadow under the white label.
-			GUI.Label(new Rect(Screen.width / 2 - fontSize * 3 + sO, Screen.height / 2 - fontSize * 9 + sO, fontSize * 6, fontSize * 2), "<color=black><size=" + fontSize * 2 + ">" + GameData.Instance.timeLeft.ToString("N1") + "</size></color>", "Timer");
+			// The black copy is offset by shadowOffset (8 × screenScaleY) and drawn first, so it
+			// shows as a drop shadow under the white label.
+			GUI.Label(new Rect(Screen.width / 2 - fontSize * 3 + shadowOffset, Screen.height / 2 - fontSize * 9 + shadowOffset, fontSize * 6, fontSize * 2), "<color=black><size=" + fontSize * 2 + ">" + GameData.Instance.timeLeft.ToString("N1") + "</size></color>", "Timer");
 			GUI.Label(new Rect(Screen.width / 2 - fontSize * 3, Screen.height / 2 - fontSize * 9, fontSize * 6, fontSize * 2), "<color=white><size=" + fontSize * 2 + ">" + GameData.Instance.timeLeft.ToString("N1") + "</size></color>", "Timer");
 		}
 	}

@@ -156,26 +156,26 @@ public class TouchHandler : MonoBehaviour
 					// The bar opacity grows as the finger nears its border, up to 0.25 at the
 					// border, and becomes fully opaque when warned. Example: y at half of
 					// topTouchY gives 0.125.
-					float sB = touchInfo[0].touch.position.y / topTouchY;
-					sB /= 4;
+					float alpha = touchInfo[0].touch.position.y / topTouchY;
+					alpha /= 4;
 					if(touchInfo[0].warn)
 					{
-						sB = 1;
+						alpha = 1;
 					}
 					
-					blueAlpha = sB;
+					blueAlpha = alpha;
 				}
 				
 				if(touchInfo[1].touched)
 				{
-					float sR = (Screen.height - touchInfo[1].touch.position.y) / (Screen.height - bottomTouchY);
-					sR /= 4;
+					float alpha = (Screen.height - touchInfo[1].touch.position.y) / (Screen.height - bottomTouchY);
+					alpha /= 4;
 					if(touchInfo[1].warn)
 					{
-						sR = 1;
+						alpha = 1;
 					}
 					
-					redAlpha = sR;
+					redAlpha = alpha;
 				}
 			}
 		}
