@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 (Classic) and 5 (Rush), then the rules they rest on. Enemy, bomb and nest spots are random,
-// so the tests read them at run time or move the objects themselves. Enemies stand still for their
+// Classic and Rush games, then the rules they rest on. Enemy, bomb and nest spots are random, so the
+// tests read them at run time or move the objects themselves. Enemies stand still for their
 // first second (until EndAnimation), so every test that puts an egg near one finishes within it.
 public class GameTests
 {

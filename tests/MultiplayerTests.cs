@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 6: the two-player mode. Egg 1 (playerNum 0) plays from the bottom half, egg 2 from the top.
+// The two-player mode. Egg 1 (playerNum 0) plays from the bottom half, egg 2 from the top.
 // Enemy, bomb and nest spots are random, so the tests read or place them at run time.
 public class MultiplayerTests
 {
