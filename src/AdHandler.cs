@@ -11,7 +11,7 @@ public class AdHandler : MonoBehaviour
 
 	private static System.Random random = new System.Random();
 
-	//Apploving
+	//AppLovin
 	private static bool hasVideo = false;
 
 	//Ad timer

@@ -712,12 +712,12 @@ public class CustomCamera : MonoBehaviour {
 					// finger can trigger only one swipe until it is lifted.
 					if ((touch.position.x > touchInfoArray [touch.fingerId].touchPosition.x + swipeLength)
 						&& !touchInfoArray [touch.fingerId].swipeComplete && activeTouch == -1) {
-						Reset (touch);
+						LockSwipe (touch);
 						SwipeBack ();
 					}
 					if ((touch.position.x < touchInfoArray [touch.fingerId].touchPosition.x - swipeLength)
 						&& !touchInfoArray [touch.fingerId].swipeComplete && activeTouch == -1) {
-						Reset (touch);
+						LockSwipe (touch);
 						SwipeForward ();
 					}
 					
@@ -744,7 +744,7 @@ public class CustomCamera : MonoBehaviour {
 	/// Marks this finger as the one holding the current swipe, which blocks further swipes until it
 	/// ends.
 	/// </summary>
-	private void Reset(Touch touch) {
+	private void LockSwipe(Touch touch) {
 		activeTouch = touch.fingerId;
 		touchInfoArray [touch.fingerId].swipeComplete = true;
 	}

@@ -123,12 +123,12 @@ public class Enemy : MonoBehaviour {
 		// Speed is 5..14 times enemySpeedFactor. The push direction is a random point at least 3
 		// units from the origin, so the force is never near zero.
 		speed = (SingleRandom.Instance.Next(10) + 5) * GameData.Instance.enemySpeedFactor;
-		Vector2 startPosition = transform.position;
+		Vector2 pushDirection = transform.position;
 		do {
-			startPosition.x = (SingleRandom.Instance.Next(1036) + 250) / 100f - 7.68f;
-			startPosition.y = (SingleRandom.Instance.Next(1548) + 250) / 100f - 10.24f;
-		} while ((Vector2.Distance(startPosition, Vector2.zero)) < 3);
-		rigidbody2D.AddForce(startPosition * speed);
+			pushDirection.x = (SingleRandom.Instance.Next(1036) + 250) / 100f - 7.68f;
+			pushDirection.y = (SingleRandom.Instance.Next(1548) + 250) / 100f - 10.24f;
+		} while ((Vector2.Distance(pushDirection, Vector2.zero)) < 3);
+		rigidbody2D.AddForce(pushDirection * speed);
 
 		egg.SetActive(true);
 		shadow.SetActive(true);

@@ -24,7 +24,7 @@ public class MenuCamera : MonoBehaviour {
 	private int imageHeight;
 	private int fontSize;
 	private int buttonWidth;
-	private int buttonWidth2;
+	private int startButtonWidth;
 	private int buttonHeight;
 	private int buttonSize;
 
@@ -44,7 +44,7 @@ public class MenuCamera : MonoBehaviour {
 		imageHeight = (int)(40 * screenScaleX);
 		hudWidth = (int)(800 * screenScaleX);
 		buttonWidth = (int)(400 * screenScaleX);
-		buttonWidth2 = (int)(270 * screenScaleX);
+		startButtonWidth = (int)(270 * screenScaleX);
 		buttonHeight = (int)(120 * screenScaleY);
 		buttonSize = (int)(180 * screenScaleY);
 		
@@ -109,10 +109,10 @@ public class MenuCamera : MonoBehaviour {
 		
 		// Width of the minus, label and plus group, used to center it. The plus button's offset
 		// below reuses these same terms.
-		float diffWidth = fontSize*2 + imageWidth*1.6f + buttonSize/4;
-		float posX2 = Screen.width/2-diffWidth/2;
+		float sensitivityWidth = fontSize*2 + imageWidth*1.6f + buttonSize/4;
+		float sensitivityStart = Screen.width/2-sensitivityWidth/2;
 		
-		if (GUI.Button(new Rect(posX2, fontSize, buttonSize, buttonSize), "-", GUI.skin.label))
+		if (GUI.Button(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "-", GUI.skin.label))
 		{
 			clickSound.Play();
 			// The floor is 0.1. After repeated float subtraction the value can land just under
@@ -125,16 +125,16 @@ public class MenuCamera : MonoBehaviour {
 				GameData.Instance.SaveData();
 			}
 		}
-		ShadowAndOutline.DrawOutline(new Rect(posX2, fontSize, buttonSize, buttonSize), "-", GUI.skin.label,
+		ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, buttonSize, buttonSize), "-", GUI.skin.label,
 			Color.black, Color.white, fontSize/8, true);
 		
-		posX2 += fontSize + buttonSize/4;
-		ShadowAndOutline.DrawOutline(new Rect(posX2, fontSize, imageWidth*1.5f, buttonSize), 
+		sensitivityStart += fontSize + buttonSize/4;
+		ShadowAndOutline.DrawOutline(new Rect(sensitivityStart, fontSize, imageWidth*1.5f, buttonSize), 
 			"Control Sensitivity:\n" + GameData.Instance.sensitivity.ToString("0.0"), GUI.skin.label,
 			Color.black, Color.white, fontSize/8, false);
 			
-		posX2 += fontSize + imageWidth*1.6f-buttonSize;			
-		if (GUI.Button(new Rect(posX2,fontSize, buttonSize, buttonSize), "+", GUI.skin.label))
+		sensitivityStart += fontSize + imageWidth*1.6f-buttonSize;			
+		if (GUI.Button(new Rect(sensitivityStart,fontSize, buttonSize, buttonSize), "+", GUI.skin.label))
 		{
 			clickSound.Play();
 			// The ceiling is 5. An overshoot from adding 0.1 is clamped back to 5.
@@ -146,7 +146,7 @@ public class MenuCamera : MonoBehaviour {
 				GameData.Instance.SaveData();
 			}
 		}
-		ShadowAndOutline.DrawOutline(new Rect(posX2,fontSize, buttonSize, buttonSize), 
+		ShadowAndOutline.DrawOutline(new Rect(sensitivityStart,fontSize, buttonSize, buttonSize), 
 			"+", GUI.skin.label, Color.black, Color.white, fontSize/8, true);
 
 	 	// The button texture sits behind a transparent label-styled button. The outline pass then
@@ -195,9 +195,9 @@ public class MenuCamera : MonoBehaviour {
 		posY = Screen.height/2+buttonHeight*3.8f;
 		
 		GUI.skin.label.alignment = TextAnchor.UpperLeft;
-		if (GUI.Button(new Rect(posX,posY,buttonWidth2,buttonHeight), "<color=#ffffffff>START</color>", GUI.skin.label))
+		if (GUI.Button(new Rect(posX,posY,startButtonWidth,buttonHeight), "<color=#ffffffff>START</color>", GUI.skin.label))
 			StartCoroutine(StartLevel("Game"));
-		ShadowAndOutline.DrawOutline(new Rect(posX, posY, buttonWidth2, buttonHeight), "START", GUI.skin.label, Color.black, Color.white, fontSize/8, true);
+		ShadowAndOutline.DrawOutline(new Rect(posX, posY, startButtonWidth, buttonHeight), "START", GUI.skin.label, Color.black, Color.white, fontSize/8, true);
 		
 		//bottom right corner
 		if (!GameData.Instance.hideIAP && GUI.Button(new Rect(Screen.width/2+hudWidth/2-buttonSize*2.5f,Screen.height-buttonSize*2, 

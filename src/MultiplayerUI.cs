@@ -176,50 +176,50 @@ public static class MultiplayerUI
         GUI.skin.label.fontSize = fontSize;
         GUI.skin.label.alignment = TextAnchor.UpperCenter;
 
-		string p1Points = player.score.ToString("N0") + " POINTS-";
-		string p2Points = player.opponent.score.ToString("N0") + " POINTS-";
-		int p1Score = player.score;
-		int p2Score = player.opponent.score;
+		string playerPoints = player.score.ToString("N0") + " POINTS-";
+		string opponentPoints = player.opponent.score.ToString("N0") + " POINTS-";
+		int playerScore = player.score;
+		int opponentScore = player.opponent.score;
 
 		if (GameData.Instance.mpGame.gameMode == GameMode.EggBomber || GameData.Instance.mpGame.gameMode == GameMode.LastEggStanding) {
-			p1Points = player.winCount.ToString ("N0") + " WINS-";
-			p2Points = player.opponent.winCount.ToString ("N0") + " WINS-";
-			p1Score = player.winCount;
-			p2Score = player.opponent.winCount;
+			playerPoints = player.winCount.ToString ("N0") + " WINS-";
+			opponentPoints = player.opponent.winCount.ToString ("N0") + " WINS-";
+			playerScore = player.winCount;
+			opponentScore = player.opponent.winCount;
 		}
 
         // The tie text is the default and stays only when the scores are equal. Its colours do not
         // depend on which player is viewing.
-        string leader = "Tie: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + p1Points;
-        leader += "\nTie: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + p2Points;
+        string leader = "Tie: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + playerPoints;
+        leader += "\nTie: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + opponentPoints;
         if (player.playerNum == 1)
         {
             GUIUtility.RotateAroundPivot(180, new Vector2(Screen.width / 2, Screen.height / 2));
 
 			// For the rotated player, red marks itself and blue the opponent, matching the colours
 			// in DrawGameUI.
-			if (p1Score > p2Score)
+			if (playerScore > opponentScore)
             {
-                leader = "1st: <color=#ff4242>PLAYER " + (player.playerNum + 1) + "</color> -" + p1Points;
-                leader += "\n2nd: <color=#42c3ff>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + p2Points;
+                leader = "1st: <color=#ff4242>PLAYER " + (player.playerNum + 1) + "</color> -" + playerPoints;
+                leader += "\n2nd: <color=#42c3ff>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + opponentPoints;
             }
-			else if (p2Score > p1Score)
+			else if (opponentScore > playerScore)
             {
-                leader = "1st: <color=#42c3ff>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + p2Points;
-                leader += "\n2nd: <color=#ff4242>PLAYER " + (player.playerNum + 1) + "</color> -" + p1Points;
+                leader = "1st: <color=#42c3ff>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + opponentPoints;
+                leader += "\n2nd: <color=#ff4242>PLAYER " + (player.playerNum + 1) + "</color> -" + playerPoints;
             }
         }
         else
         {
-            if (p1Score > p2Score)
+            if (playerScore > opponentScore)
             {
-                leader = "1st: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + p1Points;
-                leader += "\n2nd: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + p2Points;
+                leader = "1st: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + playerPoints;
+                leader += "\n2nd: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + opponentPoints;
             }
-            else if (p2Score > p1Score)
+            else if (opponentScore > playerScore)
             {
-                leader = "1st: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + p2Points;
-                leader += "\n2nd: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + p1Points;
+                leader = "1st: <color=#ff4242>PLAYER " + (player.opponent.playerNum + 1) + "</color> -" + opponentPoints;
+                leader += "\n2nd: <color=#42c3ff>PLAYER " + (player.playerNum + 1) + "</color> -" + playerPoints;
             }
         }
 
@@ -287,17 +287,17 @@ public static class MultiplayerUI
         Texture2D title = camera.winTexture;
         // Win counts decide the title by default. The two score modes compare points instead, and
         // equal values show the draw texture.
-        int p1Score = player.winCount;
-        int p2Score = player.opponent.winCount;
+        int playerScore = player.winCount;
+        int opponentScore = player.opponent.winCount;
         if(GameData.Instance.mpGame.gameMode == GameMode.FriendlyEggGrab || GameData.Instance.mpGame.gameMode == GameMode.TopScore)
         {
-            p1Score = player.score;
-            p2Score = player.opponent.score;
+            playerScore = player.score;
+            opponentScore = player.opponent.score;
         }
-        if (p1Score < p2Score)
+        if (playerScore < opponentScore)
             title = camera.loseTexture;
 
-        else if (p1Score == p2Score)
+        else if (playerScore == opponentScore)
             title = camera.drawTexture;
 
         GUI.DrawTexture(new Rect(Screen.width / 2 - titleWidth / 2, Screen.height / 2 + titleOffset, titleWidth, titleHeight), title);
