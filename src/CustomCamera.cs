@@ -94,7 +94,7 @@ public class CustomCamera : MonoBehaviour {
 		boxSpaceY = (int) (55 * fontScale);
 		// Half the width of three boxes plus the two gaps between them, so the grid is centred on
 		// the screen. With a scale of 1 that is (978 + 70) / 2 = 524.
-		boxOffsetX = (boxWidth * 3 + boxSpaceX * 2 + (int)(0 * fontScale)) / 2;
+		boxOffsetX = (boxWidth * 3 + boxSpaceX * 2) / 2;
 		boxOffsetY = (int) (920 * fontScale);
 		dialogWidth = (int) (961 * fontScale);
 		dialogHeight = (int) (195 * fontScale);
@@ -108,11 +108,11 @@ public class CustomCamera : MonoBehaviour {
 		swipeVariance = 5;
 		// Screen.dpi gives 0 when the device does not report it, so the fixed pixel values above
 		// are kept in that case. Otherwise both thresholds scale to a reference of 256 dpi; at 512
-		// dpi diff is 0.5, so the swipe length becomes 12 px and the variance 5 px.
+		// dpi, dpiScale is 0.5, so the swipe length becomes 12 px and the variance 5 px.
 		if (Screen.dpi > 0) {
-			float diff = 256 / Screen.dpi;
-			swipeLength = (int) (25 * diff);
-			swipeVariance = (int) (10 * diff);
+			float dpiScale = 256 / Screen.dpi;
+			swipeLength = (int) (25 * dpiScale);
+			swipeVariance = (int) (10 * dpiScale);
 		}
 		hair = GameData.Instance.hair;
 		eyes = GameData.Instance.eyes;
