@@ -334,7 +334,7 @@ public class CustomCamera : MonoBehaviour {
 		int newLeft = left;
 		int posY = boxOffsetY;
 		int index = 0;
-		int index2 = index;
+		int item = 0;
 		bool drawGold = false;
 		bool drawBlack = false;
 		// The content rectangle starts at the grid origin rather than at 0, so items are placed in
@@ -343,7 +343,7 @@ public class CustomCamera : MonoBehaviour {
 			posY, ((boxWidth + boxSpaceX) * 6 - boxSpaceX / 2), ((boxHeight + boxSpaceY) * 3)), 
 			GUIStyle.none, GUIStyle.none);
 		// The loops run page by page. Within each page they go row by row (x) and then column by
-		// column (y). index counts every slot, while index2 counts only the regular shells that
+		// column (y). index counts every slot, while item counts only the regular shells that
 		// have been drawn.
 		for (int i = 0; i < 2; i++) {
 			for (int x = 0; x < 3; x++) {
@@ -354,8 +354,8 @@ public class CustomCamera : MonoBehaviour {
 						// same.
 						if (scrollRect.Overlaps (new Rect (newLeft - scrollPosition.x, posY, boxWidth, boxHeight))) {
 							Texture2D img;
-							if (GameData.Instance.unlockedShell[index2]) {
-								img = items[index2];
+							if (GameData.Instance.unlockedShell[item]) {
+								img = items[item];
 							} else {
 								img = mysteryItem;
 							}
@@ -363,33 +363,33 @@ public class CustomCamera : MonoBehaviour {
 								boxHeight), img, "IconButton")) {
 								if (!inputLocked) {
 									confirmSound.Play();
-									if (GameData.Instance.unlockedShell[index2]) {
-										shell = "shell/egg" + index2;
+									if (GameData.Instance.unlockedShell[item]) {
+										shell = "shell/egg" + item;
 										shellImg = Resources.Load(shell, typeof(Sprite)) as Sprite;
 										Resources.UnloadUnusedAssets();
 									} else {
 										// Every shell costs the same fourth price tier, whatever
 										// its index.
 										if (GameData.Instance.spendingPoints >= PriceTiers.tier[3]) {
-											StartCoroutine(PurchaseShell(index2, PriceTiers.tier[3])); 
+											StartCoroutine(PurchaseShell(item, PriceTiers.tier[3])); 
 										} else {
 											StartCoroutine("ShowFailure");
 										}
 									}	
 								}
 							}					
-							if (!GameData.Instance.unlockedShell[index2]) {
+							if (!GameData.Instance.unlockedShell[item]) {
 								GUI.skin.label.alignment = TextAnchor.LowerRight;
 								ShadowAndOutline.DrawOutline (new Rect (newLeft - fontSize / 2, posY - fontSize / 4, 
 									boxWidth, boxHeight), "<size=" + fontSize * .7 + ">" + PriceTiers.tier[3].ToString ("N0") + " SP</size>", GUI.skin.label, Color.black, Color.green, fontSize / 8, false, false);
 							}
-							if (shell.Equals ("shell/egg" + index2)) {
+							if (shell.Equals ("shell/egg" + item)) {
 								GUI.DrawTexture (new Rect (newLeft, posY, boxWidth, 
 									boxHeight), check);
 							}
 						}
 						newLeft += boxWidth + boxSpaceX;
-						index2++;
+						item++;
 					} else if (GameData.Instance.goldShell && !drawGold) {
 						drawGold = true;
 						if (scrollRect.Overlaps (new Rect (newLeft - scrollPosition.x, posY, boxWidth, boxHeight))) {
@@ -457,7 +457,7 @@ public class CustomCamera : MonoBehaviour {
 		int newLeft = left;
 		int posY = boxOffsetY;
 		int index = 0;
-		int index2 = index;
+		int item = 0;
 		scrollPosition = GUI.BeginScrollView (scrollRect, scrollPosition, new Rect (newLeft, 
 			posY, ((boxWidth + boxSpaceX) * 12 - boxSpaceX / 2), ((boxHeight + boxSpaceY) * 3)), 
 			GUIStyle.none, GUIStyle.none);
@@ -467,48 +467,48 @@ public class CustomCamera : MonoBehaviour {
 					if (index < GameData.Instance.maxHair) {
 						if (scrollRect.Overlaps (new Rect (newLeft - scrollPosition.x, posY, boxWidth, boxHeight))) {
 							Texture2D img;
-							if (GameData.Instance.unlockedHair[index2]) {
-								img = items[index2];
+							if (GameData.Instance.unlockedHair[item]) {
+								img = items[item];
 							} else {
 								img = mysteryItem;
 							}
 							int cost = PriceTiers.tier[0];
 							// Prices depend on the index. Hair 0 to 9 uses tier 0, hair 10 to 19
 							// uses tier 1, and hair from 20 up uses tier 2.
-							if (index2 > 9 && index2 <= 19) {
+							if (item > 9 && item <= 19) {
 								cost = PriceTiers.tier[1];
-							} else if (index2 > 19) {
+							} else if (item > 19) {
 								cost = PriceTiers.tier[2];
 							}
 							if (GUI.Button (new Rect (newLeft, posY, boxWidth, 
 								boxHeight), img, "IconButton")) {
 								if (!inputLocked) {
 									confirmSound.Play();
-									if (GameData.Instance.unlockedHair[index2]) {
-										hair = "hair/hair" + index2;
+									if (GameData.Instance.unlockedHair[item]) {
+										hair = "hair/hair" + item;
 										hairImg = Resources.Load(hair, typeof(Sprite)) as Sprite;
 										Resources.UnloadUnusedAssets();
 									} else {
 										if (GameData.Instance.spendingPoints >= cost) {
-											StartCoroutine(PurchaseHair(index2, cost));
+											StartCoroutine(PurchaseHair(item, cost));
 										} else {
 											StartCoroutine("ShowFailure");
 										}
 									}	
 								}
 							}						
-							if (!GameData.Instance.unlockedHair[index2]) {
+							if (!GameData.Instance.unlockedHair[item]) {
 								GUI.skin.label.alignment = TextAnchor.LowerRight;
 								ShadowAndOutline.DrawOutline (new Rect (newLeft - fontSize / 2, posY - fontSize / 4, 
 									boxWidth, boxHeight), "<size=" + fontSize * .7 + ">" + cost.ToString ("N0") + " SP</size>", GUI.skin.label, Color.black, Color.green, fontSize / 8, false, false);
 							}
-							if (hair.Equals ("hair/hair" + index2)) {
+							if (hair.Equals ("hair/hair" + item)) {
 								GUI.DrawTexture (new Rect (newLeft, posY, boxWidth, 
 									boxHeight), check);
 							}
 						}
 						newLeft += boxWidth + boxSpaceX;
-						index2++;
+						item++;
 					}
 					index++;
 					if (index >= GameData.Instance.maxHair
@@ -535,7 +535,7 @@ public class CustomCamera : MonoBehaviour {
 		int newLeft = left;
 		int posY = boxOffsetY;
 		int index = 0;
-		int index2 = index;
+		int item = 0;
 		scrollPosition = GUI.BeginScrollView (scrollRect, scrollPosition, new Rect (newLeft, 
 			posY, ((boxWidth + boxSpaceX) * 9 - boxSpaceX / 2), ((boxHeight + boxSpaceY) * 3)), 
 			GUIStyle.none, GUIStyle.none);
@@ -545,47 +545,47 @@ public class CustomCamera : MonoBehaviour {
 					if (index < GameData.Instance.maxEyes) {
 						if (scrollRect.Overlaps (new Rect (newLeft - scrollPosition.x, posY, boxWidth, boxHeight))) {
 							Texture2D img;
-							if (GameData.Instance.unlockedEyes[index2]) {
-								img = items[index2];
+							if (GameData.Instance.unlockedEyes[item]) {
+								img = items[item];
 							} else {
 								img = mysteryItem;
 							}
 							int cost = PriceTiers.tier[0];
 							// The eye tiers break after 5 and after 11.
-							if (index2 > 5 && index2 <= 11) {
+							if (item > 5 && item <= 11) {
 								cost = PriceTiers.tier[1];
-							} else if (index2 > 11) {
+							} else if (item > 11) {
 								cost = PriceTiers.tier[2];
 							}
 							if (GUI.Button (new Rect (newLeft, posY, boxWidth, 
 								boxHeight), img, "IconButton")) {
 								if (!inputLocked) {
 									confirmSound.Play();
-									if (GameData.Instance.unlockedEyes[index2]) {
-										eyes = "eyes/eye" + index2;
+									if (GameData.Instance.unlockedEyes[item]) {
+										eyes = "eyes/eye" + item;
 										eyesImg = Resources.Load(eyes, typeof(Sprite)) as Sprite;
 										Resources.UnloadUnusedAssets();
 									} else {
 										if (GameData.Instance.spendingPoints >= cost) {
-											StartCoroutine(PurchaseEyes(index2, cost)); 
+											StartCoroutine(PurchaseEyes(item, cost)); 
 										} else {
 											StartCoroutine("ShowFailure");
 										}
 									}	
 								}
 							}							
-							if (!GameData.Instance.unlockedEyes[index2]) {
+							if (!GameData.Instance.unlockedEyes[item]) {
 								GUI.skin.label.alignment = TextAnchor.LowerRight;
 								ShadowAndOutline.DrawOutline (new Rect (newLeft - fontSize / 2, posY - fontSize / 4, 
 									boxWidth, boxHeight), "<size=" + fontSize * .7 + ">" + cost.ToString ("N0") + " SP</size>", GUI.skin.label, Color.black, Color.green, fontSize / 8, false, false);
 							}
-							if (eyes.Equals("eyes/eye" + index2)) {
+							if (eyes.Equals("eyes/eye" + item)) {
 								GUI.DrawTexture (new Rect (newLeft, posY, boxWidth, 
 									boxHeight), check);
 							}
 						}
 						newLeft += boxWidth + boxSpaceX;
-						index2++;
+						item++;
 					}
 					index++;
 					// This test uses > where the other tabs use >=, so on this tab listEnd turns
@@ -614,7 +614,7 @@ public class CustomCamera : MonoBehaviour {
 		int newLeft = left;
 		int posY = boxOffsetY;
 		int index = 0;
-		int index2 = index;
+		int item = 0;
 		scrollPosition = GUI.BeginScrollView (scrollRect, scrollPosition, new Rect (newLeft, 
 			posY, ((boxWidth + boxSpaceX) * 12 - boxSpaceX / 2), ((boxHeight + boxSpaceY) * 3)), 
 			GUIStyle.none, GUIStyle.none);
@@ -624,47 +624,47 @@ public class CustomCamera : MonoBehaviour {
 					if (index < GameData.Instance.maxMouths) {
 						if (scrollRect.Overlaps (new Rect (newLeft - scrollPosition.x, posY, boxWidth, boxHeight))) {
 							Texture2D img;
-							if (GameData.Instance.unlockedMouth[index2]) {
-								img = items[index2];
+							if (GameData.Instance.unlockedMouth[item]) {
+								img = items[item];
 							} else {
 								img = mysteryItem;
 							}
 							int cost = PriceTiers.tier[0];
 							// The mouth tiers break after 10 and after 18.
-							if (index2 > 10 && index2 <= 18) {
+							if (item > 10 && item <= 18) {
 								cost = PriceTiers.tier[1];
-							} else if (index2 > 18) {
+							} else if (item > 18) {
 								cost = PriceTiers.tier[2];
 							}
 							if (GUI.Button (new Rect (newLeft, posY, boxWidth, 
 								boxHeight), img, "IconButton")) {
 								if (!inputLocked) {
 									confirmSound.Play();
-									if (GameData.Instance.unlockedMouth[index2]) {
-										mouth = "mouth/mouth" + index2;
+									if (GameData.Instance.unlockedMouth[item]) {
+										mouth = "mouth/mouth" + item;
 										mouthImg = Resources.Load(mouth, typeof(Sprite)) as Sprite;
 										Resources.UnloadUnusedAssets();
 									} else {
 										if (GameData.Instance.spendingPoints >= cost) {
-											StartCoroutine(PurchaseMouth(index2, cost)); 
+											StartCoroutine(PurchaseMouth(item, cost)); 
 										} else {
 											StartCoroutine("ShowFailure");
 										}
 									}	
 								}
 							}						
-							if (!GameData.Instance.unlockedMouth[index2]) {
+							if (!GameData.Instance.unlockedMouth[item]) {
 								GUI.skin.label.alignment = TextAnchor.LowerRight;
 								ShadowAndOutline.DrawOutline (new Rect (newLeft - fontSize / 2, posY - fontSize / 4, 
 									boxWidth, boxHeight), "<size=" + fontSize * .7 + ">" + cost.ToString ("N0") + " SP</size>", GUI.skin.label, Color.black, Color.green, fontSize / 8, false, false);
 							}
-							if (mouth.Equals("mouth/mouth" + index2)) {
+							if (mouth.Equals("mouth/mouth" + item)) {
 								GUI.DrawTexture (new Rect (newLeft, posY, boxWidth, 
 									boxHeight), check);
 							}
 						}
 						newLeft += boxWidth + boxSpaceX;
-						index2++;
+						item++;
 					} 
 					index++;
 					if (index >= GameData.Instance.maxMouths
