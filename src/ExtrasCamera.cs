@@ -49,7 +49,7 @@ public class ExtrasCamera : MonoBehaviour
 	private int buttonSize;
 
 	private int fontSize;
-	private int fontSize2;
+	private int smallFontSize;
 
 	private int link1Width;
 	private int link2Width;
@@ -78,7 +78,7 @@ public class ExtrasCamera : MonoBehaviour
 		float screenScaleX = Screen.height/1536f;
 		
 		fontSize = (int)(60f * screenScaleY);
-		fontSize2 = (int)(35f * screenScaleY);
+		smallFontSize = (int)(35f * screenScaleY);
 		
 		inertiaDuration = 0.75f;
 		
@@ -216,7 +216,7 @@ public class ExtrasCamera : MonoBehaviour
 		
 		GUI.skin.font = font;
 		// The credits page uses the smaller font size for its body text.
-		GUI.skin.label.fontSize = fontSize2;
+		GUI.skin.label.fontSize = smallFontSize;
 		GUI.skin.label.alignment = TextAnchor.UpperCenter;
 				
 		ShadowAndOutline.DrawOutline(new Rect(0f, headerOffset, Screen.width, fontSize * 3), "<size=" + fontSize * 1.3f + ">Credits</size>", GUI.skin.label, Color.black, new Color(0.5f, 1f, 1f), fontSize / 8, false, false);
@@ -233,12 +233,12 @@ public class ExtrasCamera : MonoBehaviour
 		int y = Screen.height/2 - arrowOffset;
 		
 		GUI.DrawTexture(new Rect(Screen.width/2 - boxWidth/2, y, boxWidth, creditHeight), creditImg);
-		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + fontSize2, y + fontSize2/2, boxWidth - fontSize2 * 2, creditHeight), "<color=black><size=" + fontSize2 * 1.2f + ">Sam Rowe</size>\nCreator / Writer / Designer / Director / Illustrator / Producer\nwww.braveno.com\nTwitter: @BraveNoArt\n\n   Sam Rowe is a graphic novelist, artist, and creator, best known for his comic books, Feather and Jova's Harvest, as well as for his illustrations in a number of Marvel and DC books such as Uncanny X-Men, Avengers Initiative, JSA Classified, and Legion of Superheroes Animated.\n   Evil Brown Eggs is his second collaboration with programmer Alex Marlow, following their first mobile game, Oasis: Path to Redemption. His other works are available through Kindle or Comixology.</color>");
+		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + smallFontSize, y + smallFontSize/2, boxWidth - smallFontSize * 2, creditHeight), "<color=black><size=" + smallFontSize * 1.2f + ">Sam Rowe</size>\nCreator / Writer / Designer / Director / Illustrator / Producer\nwww.braveno.com\nTwitter: @BraveNoArt\n\n   Sam Rowe is a graphic novelist, artist, and creator, best known for his comic books, Feather and Jova's Harvest, as well as for his illustrations in a number of Marvel and DC books such as Uncanny X-Men, Avengers Initiative, JSA Classified, and Legion of Superheroes Animated.\n   Evil Brown Eggs is his second collaboration with programmer Alex Marlow, following their first mobile game, Oasis: Path to Redemption. His other works are available through Kindle or Comixology.</color>");
 		
-		int x = Screen.width/2 - boxWidth/2 + fontSize2;
+		int x = Screen.width/2 - boxWidth/2 + smallFontSize;
 
-		// The link row sits at the bottom of the first panel, one fontSize2 above its lower edge.
-		int linkY = y + creditHeight - linkHeight - fontSize2;
+		// The link row sits at the bottom of the first panel, one smallFontSize above its lower edge.
+		int linkY = y + creditHeight - linkHeight - smallFontSize;
 		// The label style makes the button an invisible hit area; the link image is drawn after it
 		// so it appears on top.
 		if(GUI.Button(new Rect(x, linkY, link1Width, linkHeight), string.Empty, GUI.skin.label))
@@ -269,15 +269,15 @@ public class ExtrasCamera : MonoBehaviour
 		y = y + creditHeight + fontSize;
 		
 		GUI.DrawTexture(new Rect(Screen.width/2 - boxWidth/2, y, boxWidth, creditHeight/2), creditImg);
-		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + fontSize2, y + fontSize2/2 , boxWidth - fontSize2 * 2, creditHeight /2), "<color=black><size=" + fontSize2 * 1.2f + ">Alex Marlow</size>\nProgrammer\n\n   Alex Marlow started programming at the age of 13 on an Atari 600XL home computer. With the advent of the smartphone and its indie friendly market, Alex was finally able to turn his hobby into a career.   In late 2009, he released his first mobile app, a drag racing practice tree called Drag Tree. It was well recieved and Alex has been developing software full time ever since.</color>");
+		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + smallFontSize, y + smallFontSize/2 , boxWidth - smallFontSize * 2, creditHeight /2), "<color=black><size=" + smallFontSize * 1.2f + ">Alex Marlow</size>\nProgrammer\n\n   Alex Marlow started programming at the age of 13 on an Atari 600XL home computer. With the advent of the smartphone and its indie friendly market, Alex was finally able to turn his hobby into a career.   In late 2009, he released his first mobile app, a drag racing practice tree called Drag Tree. It was well recieved and Alex has been developing software full time ever since.</color>");
 		
 		y = y + creditHeight/2 + fontSize;
 
 		GUI.DrawTexture(new Rect(Screen.width/2 - boxWidth/2, y, boxWidth, creditHeight/4), creditImg);
-		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + fontSize2, y + fontSize2/2 , boxWidth/2, creditHeight /4), "<color=black><size=" + fontSize2 * 1.2f + ">Music by:</size>\nLNDN Sounds\nIB Audio</color>");
+		GUI.Label(new Rect(Screen.width/2 - boxWidth/2 + smallFontSize, y + smallFontSize/2 , boxWidth/2, creditHeight /4), "<color=black><size=" + smallFontSize * 1.2f + ">Music by:</size>\nLNDN Sounds\nIB Audio</color>");
 		// This second column starts just right of centre, beside the first, and each column is
 		// half the box wide.
-		GUI.Label(new Rect(Screen.width/2 + fontSize2, y + fontSize2/2 , boxWidth/2, creditHeight /4), "<color=black><size=" + fontSize2 * 1.2f + ">Special Thanks:</size>\nJo Rowe</color>");
+		GUI.Label(new Rect(Screen.width/2 + smallFontSize, y + smallFontSize/2 , boxWidth/2, creditHeight /4), "<color=black><size=" + smallFontSize * 1.2f + ">Special Thanks:</size>\nJo Rowe</color>");
 		
 		GUI.color = Color.white;		
 	}
