@@ -31,8 +31,8 @@ public class GameCamera : MonoBehaviour
 	int timeHeight;
 	int recordWidth;
 	int recordHeight;
-	int deadOffset1;
-	int deadOffset2;
+	int deadTextOffset;
+	int deadImageOffset;
 	int hudOffsetY;
 	int hudWidth;
 	int bombOffsetY;
@@ -64,8 +64,8 @@ public class GameCamera : MonoBehaviour
         timeWidth = (int)(1022f * screenScaleX);
         timeHeight = (int)(458f * screenScaleY);
 
-        deadOffset1 = (int)(568f * screenScaleY);
-        deadOffset2 = (int)(424f * screenScaleY);
+        deadTextOffset = (int)(568f * screenScaleY);
+        deadImageOffset = (int)(424f * screenScaleY);
 
         recordWidth = (int)(189f * screenScaleX);
         recordHeight = (int)(60f * screenScaleY);
@@ -272,11 +272,11 @@ public class GameCamera : MonoBehaviour
 		
 		//draw image covering upper half of screen (dead image)
 		if(GameData.Instance.gameType == GameType.Rush && !player1.dead)
-			GUI.Label(new Rect(Screen.width/2 - timeWidth/2, Screen.height/2 - deadOffset2, timeWidth, timeHeight), timeImage);
+			GUI.Label(new Rect(Screen.width/2 - timeWidth/2, Screen.height/2 - deadImageOffset, timeWidth, timeHeight), timeImage);
 		else
 		{
-			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadOffset1, deadWidth, deadHeight), "<size=" + fontSize*0.75 + ">YOU</size>\nARE", GUI.skin.label, Color.black, Color.white, fontSize/8);
-			GUI.Label(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadOffset2, deadWidth, deadHeight), deadImage);
+			ShadowAndOutline.DrawOutline(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadTextOffset, deadWidth, deadHeight), "<size=" + fontSize*0.75 + ">YOU</size>\nARE", GUI.skin.label, Color.black, Color.white, fontSize/8);
+			GUI.Label(new Rect(Screen.width/2 - deadWidth/2, Screen.height/2 - deadImageOffset, deadWidth, deadHeight), deadImage);
 		}
 
 		GUI.skin.label.alignment = TextAnchor.UpperLeft;

@@ -37,8 +37,8 @@ public class MultiplayerCamera : MonoBehaviour {
 	private int timeHeight;
 	private int recordWidth;
 	private int recordHeight;
-	private int deadOffset1;
-	private int deadOffset2;
+	private int deadTextOffset;
+	private int deadImageOffset;
 	private int hudOffsetY;
 	private int hudWidth;
 	private int scoreOffsetX;
@@ -71,8 +71,8 @@ public class MultiplayerCamera : MonoBehaviour {
 		deadHeight = (int)(486 * screenScaleY);
 		timeWidth = (int)(1022 * screenScaleX);
 		timeHeight = (int)(458 * screenScaleY);
-		deadOffset1 = (int)(568 * screenScaleY);
-		deadOffset2 = (int)(424 * screenScaleY);
+		deadTextOffset = (int)(568 * screenScaleY);
+		deadImageOffset = (int)(424 * screenScaleY);
 		recordWidth = (int)(189 * screenScaleX);
 		recordHeight = (int)(60 * screenScaleY);
 		buttonSpace = (int)(0 * screenScaleX);
